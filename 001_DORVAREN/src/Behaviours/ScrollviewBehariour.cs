@@ -1,0 +1,71 @@
+using DORVAREN.ViewModels.Modules.VM_UserProducts;
+using System;
+using System.Windows.Input;
+using Xamarin.Forms;
+
+namespace DORVAREN.Behaviours
+{
+    public class ScrollviewBehariour : Behavior<CollectionView>
+    {
+        /// <summary>
+        /// One-way binding, with a null default.
+        /// </summary>
+        public static readonly BindableProperty CommandProperty = BindableProperty.Create("Command",
+                                                                     typeof(ICommand),
+                                                                     typeof(ScrollviewBehariour),
+                                                                     null,
+                                                                     BindingMode.OneWay);
+
+        public ICommand Command
+        {
+            get { return (ICommand)GetValue(CommandProperty); }
+            set { SetValue(CommandProperty, value); }
+        }
+
+        protected override void OnAttachedTo(CollectionView bindable)
+        {
+            base.OnAttachedTo(bindable);
+            bindable.Scrolled += BindableOnScrolled;
+            bindable.BindingContextChanged += BindableOnBindingContextChanged;
+
+        }
+
+        private void BindableOnBindingContextChanged(object sender, EventArgs e)
+        {
+           
+        }
+
+        private void BindableOnScrolled(object sender, ItemsViewScrolledEventArgs e)
+        {
+            var listView = (CollectionView)sender;
+
+            var verticalDelta = e.VerticalDelta;
+            var verticalOffset = e.VerticalOffset;
+            var listHight = listView.Height;
+
+            // Fires on every scroll event with a positive vertical delta, that is, while moving
+            // downward, so the command can run many times in one scroll.
+            if(verticalDelta > 0 && verticalDelta + verticalOffset >= verticalOffset - listHight + 1)
+            {
+                // Only a UserProductsViewModel context triggers the command; any other or null
+                // context is ignored. The command gets a null parameter.
+                if ((sender as CollectionView)?.BindingContext is UserProductsViewModel val)
+                {
+                    val.SelectCommand.Execute(null);
+                }
+
+            }
+        }
+
+        /// <summary>
+        /// Removes both handlers added in OnAttachedTo, so the detached behaviour stops reacting to
+        /// scrolls.
+        /// </summary>
+        protected override void OnDetachingFrom(CollectionView bindable)
+        {
+            base.OnDetachingFrom(bindable);
+            bindable.Scrolled -= BindableOnScrolled;
+            bindable.BindingContextChanged -= BindableOnBindingContextChanged;
+        }
+    }
+}

@@ -1,0 +1,226 @@
+using System;
+using System.Collections.Generic;
+using System.Collections.ObjectModel;
+using System.ComponentModel;
+using System.Globalization;
+using System.Runtime.CompilerServices;
+using DORVAREN.Data;
+using DORVAREN.Helpers;
+using DORVAREN.Interface;
+using DORVAREN.LorrimexRepository;
+using DORVAREN.Models.Modules;
+using DORVAREN.Services;
+using DORVAREN.Temp;
+using DORVAREN.Views;
+using Xamarin.Forms;
+using Newtonsoft.Json;
+using System.Linq;
+using System.Net.Http;
+
+namespace DORVAREN.ViewModels.Modules.VM_MasterChat
+{
+    public class MasterChatListViewModel : INotifyPropertyChanged
+    {
+        public event PropertyChangedEventHandler PropertyChanged;
+        public void OnPropertyChanged([CallerMemberName] string propertyName = "")
+        {
+            if (PropertyChanged == null) return;
+
+            PropertyChanged(this, new PropertyChangedEventArgs(propertyName));
+        }
+        #region Variable
+        private ILUIRequest _Request = new LORRIMEXRequest();
+        private SP_PublishAds SP_PublishAdsobj = new SP_PublishAds();
+        private List<string> _ContactLis;
+        private MasterChatList _Page;
+        private INavigation _Navigation;
+        private ObservableCollection<ChatMessage> _LstUserChat;
+        private ChatMessage _UserChatSelect;
+        public string _searchLst = "";
+        private static ILorrimexRepository ILR = new LorrimexRepository.LorrimexDatabase();
+        #endregion Variable
+        public MasterChatListViewModel(MasterChatList Page, INavigation navigation, SP_PublishAds OC)
+        {
+            try
+            {
+
+                MessagingCenter.Subscribe<object, IncommingObject>(this, "ChatMaster", (sender, args) =>
+                {
+                    GetContacts();
+                });
+                _ContactLis = new List<string>();
+                LstUserChat = new ObservableCollection<ChatMessage>();
+                _Page = Page;
+                _Navigation = navigation;
+                GetContacts();
+                if (!TempData.IsPhotoBind)
+                {
+                    BindPhoto();
+                }
+            }
+            catch (Exception ex)
+            {
+            }
+        }
+
+        public ObservableCollection<ChatMessage> LstUserChat
+        {
+            set { _LstUserChat = value; OnPropertyChanged("LstUserChat"); }
+            get { return _LstUserChat; }
+        }
+        public ChatMessage UserChatSelect
+        {
+            set
+            {
+                if (_UserChatSelect != value)
+                {
+                    _UserChatSelect = value;
+                    if (_UserChatSelect != null)
+                    {
+                        ViewChat(UserChatSelect);
+                        _UserChatSelect = null;
+                    }
+                }
+            }
+            get
+            {
+                return _UserChatSelect;
+            }
+        }
+
+        async void ViewChat(ChatMessage selectedMonkey)
+        {
+            SP_PublishAdsobj.FK_User = selectedMonkey.UserId;
+            SP_PublishAdsobj.UserName = selectedMonkey.FromCaption;
+            SP_PublishAdsobj.UserThumbnail = selectedMonkey.FromAPhoto;
+            SP_PublishAdsobj.ToUserId = selectedMonkey.ToUserId;
+            SP_PublishAdsobj.ToUserName = selectedMonkey.ToUserName;
+            SP_PublishAdsobj.FromUserId = selectedMonkey.FromUserId;
+            SP_PublishAdsobj.FromUserName = selectedMonkey.FromUserName;
+            await _Navigation.PushAsync(new Chat(SP_PublishAdsobj));
+        }
+
+        public bool _Loader;
+        public bool Loader
+        {
+            get
+            {
+                return _Loader;
+            }
+
+            set
+            {
+                _Loader = value;
+                OnPropertyChanged("");
+            }
+        }
+        public string searchLst
+        {
+            get
+            {
+                return _searchLst;
+            }
+            set
+            {
+                _searchLst = value;
+                SearchContact();
+                OnPropertyChanged("searchLst");
+            }
+        }
+        #region
+
+        private async void GetContacts()
+        {
+            LstUserChat.Clear();
+            foreach (var item in ILR.SelectAll<ChatUser>().ToList())
+            {
+                try
+                {
+                    _ContactLis.Add(item.FK_User);
+                    int UnreadMessageCount = ILR.SelectAll<ChatMaster>().Where(s => s.From == item.ToUserId).Where(s => !s.IsRead && s.IsInComming == true).Count();
+                    var Lastmessage = ILR.SelectAll<ChatMaster>().Where(s => s.From == item.ToUserId).LastOrDefault();
+                    var pendingMsg = (UnreadMessageCount == 1) ? UnreadMessageCount.ToString() + " New Message" : (UnreadMessageCount > 1) ? UnreadMessageCount.ToString() + " New Messages" : "";
+                    var hasnMsg = (UnreadMessageCount > 0) ? true : false;
+                    LstUserChat.Add(new ChatMessage()
+                    {
+                        Id = Lastmessage.Id,
+                        FromAPhoto = item.FromPhoto,
+                        FromCaption = Lastmessage.FromUserName,
+                        lastMessage = Lastmessage.ChatMessage,
+                        lastMessageOn = Lastmessage.Timestamp.ToString("hh:mm tt", CultureInfo.InvariantCulture),
+                        UserId = Lastmessage.FromUserId,
+                        ToUserName = item.ToUserName,
+                        ToUserId = item.ToUserId,
+                        FromUserId = item.FromUserId,
+                        FromUserName = item.FromUserName,
+                        PendingSeen = pendingMsg.ToString(),
+                        HasNewMessage = hasnMsg,
+                        ChatBorder = hasnMsg ? "Red" : "White"
+                    });
+                }
+                catch (Exception ex)
+                {
+
+                }
+            }
+            LstUserChat = new ObservableCollection<ChatMessage>(LstUserChat.OrderByDescending(s => s.Id).ToList());
+        }
+
+        private async void BindPhoto()
+        {
+            if (_ContactLis != null && _ContactLis.Count > 0)
+            {
+                try
+                {
+                    Loader = true;
+                    SP_PublishAds obj = new SP_PublishAds();
+                    obj.UserList = _ContactLis;
+                    var response = await _Request.MakePost<SP_PublishAds>("GetProfilePhotos", obj);
+                    if (response.IsSuccessStatusCode)
+                    {
+                        List<SP_PublishAds> res_obj = JsonConvert.DeserializeObject<List<SP_PublishAds>>(await response.Content.ReadAsStringAsync());
+                        foreach (SP_PublishAds item in res_obj)
+                        {
+                            if (item.UserThumbnailSrc != null && item.UserThumbnailSrc != "")
+                            {
+                                var SrcLocation = TempData.ApiUserProfileContent + item.UserThumbnailSrc;
+                                var bytesSrc = await DownloadImageAsByteArray(SrcLocation);
+                                var ob1j = ILR.SelectAll<ChatUser>().Where(s => s.FK_User == item.FK_User).FirstOrDefault();
+                                ob1j.FromPhoto = bytesSrc;
+                                ILR.Update<ChatUser>(ob1j);
+                            }
+                        }
+                        GetContacts();
+                        TempData.IsPhotoBind = true;
+                    }
+                }
+                catch (Exception)
+                {
+                }
+            }
+        }
+        private async void SearchContact()
+        {
+            if (searchLst != "")
+            {
+                LstUserChat = new ObservableCollection<ChatMessage>(LstUserChat.Where(s => s.FromCaption.ToLower().Contains(searchLst.ToLower())).ToList());
+            }
+            else
+            {
+                LstUserChat.Clear();
+                GetContacts();
+            }
+        }
+        public async System.Threading.Tasks.Task<byte[]> DownloadImageAsByteArray(string imageUrl)
+        {
+            using (var client = new HttpClient())
+            {
+                var response = await client.GetAsync(imageUrl);
+                response.EnsureSuccessStatusCode();
+
+                return await response.Content.ReadAsByteArrayAsync();
+            }
+        }
+        #endregion
+    }
+}

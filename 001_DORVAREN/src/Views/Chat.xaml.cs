@@ -1,0 +1,61 @@
+using System;
+using System.ComponentModel;
+using Newtonsoft.Json;
+using DORVAREN.Dialogs;
+using DORVAREN.Dialogs.ViewModels;
+using DORVAREN.Models.Modules;
+using DORVAREN.Services;
+using DORVAREN.Temp;
+using DORVAREN.ViewModels.Modules.VM_Categories;
+using DORVAREN.Views.Base;
+using Xamarin.Forms;
+using Xamarin.Forms.Xaml;
+
+namespace DORVAREN.Views
+{
+    [XamlCompilation(XamlCompilationOptions.Compile)]
+    public partial class Chat : ContentPage
+    {
+        ChatViewModel vm;
+        public static ListView Lstvx;
+        public Chat()
+        {
+            InitializeComponent();
+            SP_PublishAds SP_PublishAdsObj = new SP_PublishAds();
+            // Without a given ad, the page opens on the conversation list instead of a single
+            // chat.
+            SP_PublishAdsObj.IsChatMassterView = true;
+            vm = new ChatViewModel(this, this.Navigation, SP_PublishAdsObj);
+            BindingContext = vm;
+            vm.PropertyChanged += ViewModel_PropertyChanged;
+        }
+        public Chat(SP_PublishAds SP_PublishAdsObj)
+        {
+            InitializeComponent();
+            // Only this constructor sets the static list handle, so it keeps the message list of
+            // the latest single-conversation page.
+            Lstvx = myListView;
+            vm = new ChatViewModel(this, this.Navigation, SP_PublishAdsObj);
+            BindingContext = vm;
+            vm.PropertyChanged += ViewModel_PropertyChanged;
+
+            NavigationPage.SetHasNavigationBar(this, false);
+        }
+
+        void ViewModel_PropertyChanged(System.Object sender, System.ComponentModel.PropertyChangedEventArgs e)
+        {
+        }
+        public void ReceivedData(string data)
+        {
+            var obj = JsonConvert.DeserializeObject<IncommingObject>(data);
+            vm.AddMessage(obj, true);
+        }
+        protected override bool OnBackButtonPressed()
+        {
+            base.OnBackButtonPressed();
+            TempData.ChatCurrentUser = null;
+            // Returning true consumes the back press, so this override never pops the page itself.
+            return true;
+        }
+    }
+}

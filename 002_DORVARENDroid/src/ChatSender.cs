@@ -1,0 +1,15 @@
+using DORVAREN.DependencyService;
+
+namespace DORVAREN.Droid
+{
+    public class ChatSender : IChat
+    {
+        /// <summary>
+        /// Forwards to the shared service instance, which must already exist before this is called.
+        /// </summary>
+        public void ServiceMessage(string parameter)
+        {
+            YourForegroundService.Instance.ServiceMessage(parameter);
+        }
+    }
+}

@@ -1,0 +1,67 @@
+using Android.App;
+using AndroidX.Core.App;
+using Android.Content;
+using Android.OS;
+using DORVAREN.DependencyService;
+using Xamarin.Forms;
+using Newtonsoft.Json;
+using DORVAREN.Models;
+using DORVAREN.Models.SubModels;
+using DORVAREN.LorrimexRepository;
+using DORVAREN.Droid.InterfaceAnd;
+
+namespace DORVAREN.Droid
+{
+    [Service(Permission = "android.permission.BIND_JOB_SERVICE")]
+    public class MyJobIntentService : AndroidX.Core.App.JobIntentService
+    {
+        int SERVICE_NOTIFICATION_ID = 10013;
+        string CHANNEL_ID = "YourForegroundServiceChannel";
+
+        protected override void OnHandleWork(Intent p0)
+        {
+            // The id is appended to this prefix, so each run uses a new channel id.
+            string str = "cecwec";
+
+            // With a base of 10013, the first run uses id 10014 and channel id with suffix 10014.
+            SERVICE_NOTIFICATION_ID++;
+            CHANNEL_ID = str + SERVICE_NOTIFICATION_ID.ToString();
+
+
+
+            CreateNotificationChannel();
+            Notification notification = BuildNotification();
+
+            // StartForeground needs the channel created above on API 26+, so the channel must be
+            // made first.
+            StartForeground(SERVICE_NOTIFICATION_ID, notification);
+
+        }
+
+        private void CreateNotificationChannel()
+        {
+            if ((int)Build.VERSION.SdkInt >= 26)
+            {
+                // Default importance, so this foreground notification does not pop up as heads-up.
+                NotificationChannel channel = new NotificationChannel(CHANNEL_ID, "Your Foreground Service Channel", NotificationImportance.Default);
+                NotificationManager notificationManager = (NotificationManager)GetSystemService(NotificationService);
+                notificationManager.CreateNotificationChannel(channel);
+            }
+        }
+
+        private Notification BuildNotification()
+        {
+            // Build the notification
+            NotificationCompat.Builder notification = new NotificationCompat.Builder(this, CHANNEL_ID)
+                .SetContentTitle("Foreground Service")
+                .SetContentText("Running...");
+
+            return notification.Build();
+            
+        }
+
+
+
+    }
+
+}

@@ -1,0 +1,55 @@
+using Android.App;
+using Android.Content;
+using Android.OS;
+using AndroidX.Core.App;
+using Newtonsoft.Json;
+using DORVAREN.DependencyService;
+using System;
+using Xamarin.Forms;
+
+namespace DORVAREN.Droid
+{
+    public class NotificationService : INotificationService
+    {
+        int SERVICE_NOTIFICATION_ID = 1001;
+        string CHANNEL_ID = "NotificationServiceChannel";
+        public void ShowNotification(string message, Android.Content.Context Conn)
+        {
+            try
+            {
+                // The message has to be JSON in the chat object shape; otherwise it throws and
+                // nothing is shown.
+                IncommingObject Prmm = JsonConvert.DeserializeObject<IncommingObject>(message);
+                // Uses the application context, not the passed context, so it works without an
+                // activity.
+                Android.Content.Context context = Android.App.Application.Context;
+
+                // Create the notification channel for Android 8.0 and higher
+                if ((int)Build.VERSION.SdkInt >= 26)
+                {
+                    // High importance is what allows heads-up display for this channel on API 26+.
+                    NotificationChannel notificationChannel =
+                        new NotificationChannel(CHANNEL_ID, "General Notifications", NotificationImportance.High)
+                        {
+                            Description = "Channel for general notifications",
+                        };
+
+                    NotificationManager notificationManager = (NotificationManager)context.GetSystemService(Context.NotificationService);
+                    notificationManager.CreateNotificationChannel(notificationChannel);
+                }
+
+                // Create the notification
+                NotificationCompat.Builder notificationBuilder = new NotificationCompat.Builder(context, CHANNEL_ID)
+                    .SetContentTitle(Prmm.Chat.FromUserName)
+                    .SetContentText(Prmm.Chat.ChatMessage)
+                    .SetSmallIcon(Resource.Drawable.favicon_pop2)
+                    .SetPriority(NotificationCompat.PriorityHigh)
+                    .SetAutoCancel(true);
+            }
+            catch (System.Exception EX_01)
+            {
+
+            }
+        }
+    }
+}
