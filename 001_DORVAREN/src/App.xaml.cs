@@ -78,7 +78,7 @@ namespace DORVAREN
             }
         }
 
-        protected void InitLorrimexDB()
+        public void InitLorrimexDB()
         {
             try
             {

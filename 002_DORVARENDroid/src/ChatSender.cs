@@ -1,5 +1,7 @@
 using DORVAREN.DependencyService;
 
+[assembly: Xamarin.Forms.Dependency(typeof(DORVAREN.Droid.ChatSender))]
+
 namespace DORVAREN.Droid
 {
     public class ChatSender : IChat

@@ -1,5 +1,7 @@
 using System.Net.NetworkInformation;
 
+[assembly: Xamarin.Forms.Dependency(typeof(DORVAREN.Droid.DataService))]
+
 namespace DORVAREN.Droid
 {
     public class DataService : IDataService

@@ -5,14 +5,11 @@ using System.Collections.Generic;
 using DORVAREN.Services;
 using DORVAREN.Models.Modules;
 using DORVAREN.Models;
-using DORVAREN.Models.SubModels;
 using DORVAREN.Temp;
 using DORVAREN.Interface;
 using DORVAREN.LorrimexRepository;
 using Newtonsoft.Json;
 using System.Linq;
-using DORVAREN.Sqlite;
-using DORVAREN.Droid.InterfaceAnd;
 
 namespace DORVAREN.Droid
 {
@@ -31,7 +28,7 @@ namespace DORVAREN.Droid
                     // message is dropped by the catch below.
                     IncommingObject Prmm = JsonConvert.DeserializeObject<IncommingObject>(data);
 
-                    ILorrimexRepositoryAnd ILR = new LorrimexDatabaseAnd();
+                    ILorrimexRepository ILR = new LorrimexDatabase();
                     // A sender row is keyed by FK_User equal to the sender id, so each sender is
                     // inserted once and later messages reuse it.
                     List<ChatUser> IChats = ILR.SelectAll<ChatUser>().Where(s => s.FK_User == Prmm.Chat.FromUserId).ToList();

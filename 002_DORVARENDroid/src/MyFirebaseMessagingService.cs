@@ -10,7 +10,6 @@ using Android.OS;
 using AndroidX.Core.App;
 using Firebase.Messaging;
 using Newtonsoft.Json;
-using DORVAREN.Droid.InterfaceAnd;
 using DORVAREN.Interface;
 using DORVAREN.LorrimexRepository;
 using DORVAREN.Models;
@@ -27,7 +26,7 @@ namespace DORVAREN.Droid
         const string TAG = "MyFirebaseMsgService";
         int SERVICE_NOTIFICATION_ID = 5001;
         string CHANNEL_ID = "YourForegroundServiceChannel";
-        ILorrimexRepositoryAnd ILR = new LorrimexDatabaseAnd();
+        ILorrimexRepository ILR = new LorrimexDatabase();
         ILUIRequest _Request = new LORRIMEXRequest();
 
         private bool IsServerUpdated = false;
@@ -73,7 +72,7 @@ namespace DORVAREN.Droid
 
             try
             {
-                ILorrimexRepositoryAnd ILR = new LorrimexDatabaseAnd();
+                ILorrimexRepository ILR = new LorrimexDatabase();
                 List<ChatUser> IChats = ILR.SelectAll<ChatUser>().Where(s => s.FK_User == Prmm.Chat.FromUserId).ToList();
 
                 // The sender row is created only on the first message from that user.

@@ -6,9 +6,6 @@ using DORVAREN.DependencyService;
 using Xamarin.Forms;
 using Newtonsoft.Json;
 using DORVAREN.Models;
-using DORVAREN.Models.SubModels;
-using DORVAREN.LorrimexRepository;
-using DORVAREN.Droid.InterfaceAnd;
 
 namespace DORVAREN.Droid
 {

@@ -75,7 +75,7 @@ namespace DORVAREN.Droid
         {
             try
             {
-                string ServerURI = "http://192.168.0.108/signalr";
+                string ServerURI = Environment.GetEnvironmentVariable("DORVAREN_HUB") ?? "http://192.168.0.108/signalr";
 
 
                 hubConnection = new HubConnection(ServerURI);

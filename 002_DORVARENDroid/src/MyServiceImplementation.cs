@@ -4,6 +4,8 @@ using Android.Content;
 using Android.OS;
 using DORVAREN.Interface;
 
+[assembly: Xamarin.Forms.Dependency(typeof(DORVAREN.Droid.MyServiceImplementation))]
+
 namespace DORVAREN.Droid
 {
     public class MyServiceImplementation : Service, IMyService
@@ -16,6 +18,10 @@ namespace DORVAREN.Droid
 
         public void StartMyService()
         {
+            if (!IsMyServiceRunning(context))
+            {
+                context.StartService(new Intent(context, typeof(YourForegroundService)));
+            }
         }
         private bool IsMyServiceRunning(Context context)
         {

@@ -4,8 +4,11 @@ using Android.OS;
 using AndroidX.Core.App;
 using Newtonsoft.Json;
 using DORVAREN.DependencyService;
+using DORVAREN.Models.Modules;
 using System;
 using Xamarin.Forms;
+
+[assembly: Xamarin.Forms.Dependency(typeof(DORVAREN.Droid.NotificationService))]
 
 namespace DORVAREN.Droid
 {
@@ -38,13 +41,14 @@ namespace DORVAREN.Droid
                     notificationManager.CreateNotificationChannel(notificationChannel);
                 }
 
-                // Create the notification
+                // Create the notification and post it
                 NotificationCompat.Builder notificationBuilder = new NotificationCompat.Builder(context, CHANNEL_ID)
                     .SetContentTitle(Prmm.Chat.FromUserName)
                     .SetContentText(Prmm.Chat.ChatMessage)
                     .SetSmallIcon(Resource.Drawable.favicon_pop2)
                     .SetPriority(NotificationCompat.PriorityHigh)
                     .SetAutoCancel(true);
+                NotificationManagerCompat.From(context).Notify(SERVICE_NOTIFICATION_ID++, notificationBuilder.Build());
             }
             catch (System.Exception EX_01)
             {

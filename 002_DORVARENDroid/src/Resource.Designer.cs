@@ -11,6 +11,12 @@ namespace DORVAREN.Droid {
         static Resource() {
             global::Android.Runtime.ResourceIdManager.UpdateIdValues();
         }
+
+        public partial class Drawable {
+
+            // aapt_resource_id: Resources/drawable/favicon_pop2.png
+            public const int favicon_pop2 = 2131165271;
+        }
     }
 }
 #pragma warning restore 1591

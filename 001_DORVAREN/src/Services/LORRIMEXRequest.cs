@@ -10,7 +10,7 @@ namespace DORVAREN.Services
 {
     public class LORRIMEXRequest : ILUIRequest
     {
-        public string Api = "http://dorvaren.example/";
+        public string Api = Environment.GetEnvironmentVariable("DORVAREN_API") ?? "http://dorvaren.example/";
 
         public async Task<HttpResponseMessage> MakePost<T>(String APIFunction, T Objtect)
         {

@@ -1,5 +1,4 @@
 using DORVAREN.Models.Modules;
-using DORVAREN.Models.SQL;
 using DORVAREN.Services;
 using DORVAREN.Views;
 using System.Collections.Generic;
@@ -30,8 +29,18 @@ namespace DORVAREN.Temp
         /// the file name together.
         /// </summary>
         public static string 
-            ApiContent = "http://media.example/Content/img/Uploads/",
-            ApiUserProfileContent= "http://media.example/Content/img/UserPhoto/";
+            ApiContent = Media("Content/img/Uploads/") ?? "http://media.example/Content/img/Uploads/",
+            ApiUserProfileContent= Media("Content/img/UserPhoto/") ?? "http://media.example/Content/img/UserPhoto/";
+
+        /// <summary>
+        /// The folder's address on the media host that the DORVAREN_MEDIA setting names (its root,
+        /// ending with a slash), or null when the setting is not made.
+        /// </summary>
+        static string Media(string folder)
+        {
+            string root = System.Environment.GetEnvironmentVariable("DORVAREN_MEDIA");
+            return root == null ? null : root + folder;
+        }
         /// <summary>
         /// Starts false for each process run. Static state is not persisted, so every flag here
         /// resets when the app restarts.

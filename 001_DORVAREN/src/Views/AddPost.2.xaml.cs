@@ -51,7 +51,7 @@ namespace DORVAREN.Views
         /// Fills slots in list order starting at 0. More items than named slots make FindByName
         /// return null, which throws, so the chooser and popup stay open.
         /// </summary>
-        async void UpdatePostPopulateAdList(List<SP_PublishAds> LstObj)
+        internal async void UpdatePostPopulateAdList(List<SP_PublishAds> LstObj)
         {
             try
             {
@@ -73,6 +73,13 @@ namespace DORVAREN.Views
             catch (Exception)
             {
             }
+        }
+        /// <summary>
+        /// Shows the staged photo in the slot last tapped.
+        /// </summary>
+        public void RenderPhoto()
+        {
+            PopulateAdList();
         }
         #endregion
         #endregion

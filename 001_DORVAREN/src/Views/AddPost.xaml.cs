@@ -162,6 +162,7 @@ namespace DORVAREN.Views
                         TempData.ProfileImageArray = cBArray;
                         TempData.ProfileImageArrayThumb = cBArrayThumb;
                         TempData.HasPost = true;
+                        GetRender();
                     }
                     else
                     {

@@ -1,7 +1,8 @@
 using DORVAREN.Controls;
 using DORVAREN.CustomControls;
 using DORVAREN.Services;
-using DORVAREN.ViewModels;
+using DORVAREN.Models.Modules;
+using DORVAREN.ViewModels.Modules.VM_Categories;
 using System;
 using System.Linq;
 using Xamarin.Forms;
@@ -9,7 +10,6 @@ using Xamarin.Forms.Xaml;
 
 namespace DORVAREN.Views
 {
-    [XamlCompilation(XamlCompilationOptions.Compile)]
     public partial class Categories : ContentPage
     {
         private CustomCollectionView ProdCollec;
@@ -86,7 +86,7 @@ namespace DORVAREN.Views
                     Span = 4,
                     VerticalItemSpacing = 15
                 },
-                ItemTemplate = new DataTemplate(LoadCategoryTemplate)
+                ItemTemplate = CreateCategoryItemTemplate()
             };
             ProdCollec.SetBinding(ItemsView.ItemsSourceProperty, "MyDataSourceCateg");
             ProdCollec.SetBinding(SelectableItemsView.SelectedItemProperty, "SelectedMonkey", BindingMode.TwoWay);
@@ -703,16 +703,16 @@ namespace DORVAREN.Views
             // SelectionMode.Single this runs for at most one item.
             var lstSource = e.CurrentSelection.Select(q =>
             {
-                // Throws if the BindingContext is not a CategoriesViewModal. Only the first
+                // Throws if the BindingContext is not a CategoriesViewModel. Only the first
                 // subcategory flagged IsCategorySelected receives the pick, and if none is flagged
                 // nothing is assigned.
-                var selectedItem = ((CategoriesViewModal)this.BindingContext)._subCategoriesList.Where(x => x.IsCategorySelected).FirstOrDefault();
+                var selectedItem = ((CategoriesViewModel)this.BindingContext)._subCategoriesList.Where(x => x.IsCategorySelected).FirstOrDefault();
                 if (selectedItem != null)
                 {
-                    // A non-CategoryModal item becomes null here.
-                    selectedItem.SelectedCategory = q as CategoryModal;
+                    // A non-AdsCategories item becomes null here.
+                    selectedItem.SelectedCategory = q as AdsCategories;
                 }
-                return q as CategoryModal;
+                return q as AdsCategories;
 
             }).ToList();
         }

@@ -1,26 +1,11 @@
 using DORVAREN.CustomControls;
-using DORVAREN.Datas;
-using DORVAREN.Models;
-using DORVAREN.Services;
-using DORVAREN.ViewModel;
 using Xamarin.Forms;
 using Xamarin.Forms.Xaml;
 
 namespace DORVAREN.Views
 {
-    [XamlCompilation(XamlCompilationOptions.Compile)]
     public partial class Categories : ContentPage
     {
-        public Categories()
-        {
-            InitializeComponent();
-
-            Model.SessionModel.CurrentPage = this;
-            StyleId = "categories";
-
-            BindingContext = Model.SessionModel;
-        }
-
         private DataTemplate CreateCategoryItemTemplate()
         {
             // The factory runs once per realized item, so each tile gets its own state group,

@@ -1,13 +1,10 @@
 using System;
 using System.ComponentModel;
 using Newtonsoft.Json;
-using DORVAREN.Dialogs;
-using DORVAREN.Dialogs.ViewModels;
 using DORVAREN.Models.Modules;
 using DORVAREN.Services;
 using DORVAREN.Temp;
 using DORVAREN.ViewModels.Modules.VM_Categories;
-using DORVAREN.Views.Base;
 using Xamarin.Forms;
 using Xamarin.Forms.Xaml;
 

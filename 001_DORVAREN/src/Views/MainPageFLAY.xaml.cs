@@ -1,4 +1,3 @@
-using DORVAREN.Services.Controllers.SystemAlert;
 using DORVAREN.ViewModels.Modules.VM_UserProducts;
 using System;
 using Xamarin.Forms;

@@ -1,16 +1,13 @@
 using System;
 using System.IO;
 using System.Linq;
-using DORVAREN.Models.Local;
 using DORVAREN.Temp;
 using Xamarin.Forms;
 using Xamarin.Forms.Xaml;
 using DORVAREN.Models.Modules;
 using Newtonsoft.Json;
-using DORVAREN.Models.Api.AddPost;
 using DORVAREN.Interface;
 using DORVAREN.LorrimexRepository;
-using DORVAREN.Api.FileUplaod;
 using Xamarin.Essentials;
 using System.Runtime.CompilerServices;
 

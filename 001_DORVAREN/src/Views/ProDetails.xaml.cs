@@ -1,14 +1,11 @@
 using System;
 using System.Collections.Generic;
-using DORVAREN.Bl;
 using DORVAREN.Models;
-using DORVAREN.MarkPlace.Pages;
 using Xamarin.Forms;
+using Xamarin.Forms.Xaml;
 using DORVAREN.Temp;
-using DORVAREN.Views.ChatViews;
 using DORVAREN.ViewModels.Modules.VM_UserProductDetails;
 using DORVAREN.Models.Modules;
-using DORVAREN.Functions;
 using DORVAREN.CustomControls;
 
 namespace DORVAREN.Views

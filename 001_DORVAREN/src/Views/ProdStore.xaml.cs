@@ -1,5 +1,3 @@
-using DORVAREN.Helpers;
-using DORVAREN.Views.StorePro;
 using Xamarin.Essentials;
 using Xamarin.Forms;
 using Xamarin.Forms.Xaml;

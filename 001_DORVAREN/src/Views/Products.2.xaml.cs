@@ -3,20 +3,25 @@ using FFImageLoading.Forms;
 using Newtonsoft.Json;
 using DORVAREN.Droid;
 using DORVAREN.Services;
-using DORVAREN.Store;
 using DORVAREN.Temp;
 using System;
 using System.Net.Http;
 using Xamarin.Forms;
 using Xamarin.Forms.Xaml;
-using static DORVAREN.Models.Models;
 using Bitmap = Android.Graphics.Bitmap;
 
 namespace DORVAREN.Views
 {
-    [XamlCompilation(XamlCompilationOptions.Compile)]
     public partial class Products : ContentPage
     {
+        /// <summary>
+        /// Stages the pending camera photo for the post form.
+        /// </summary>
+        void RenderPhoto()
+        {
+            Random();
+        }
+
         /// <summary>
         /// Adds the pending post to the temporary list only when a post is flagged and its profile
         /// image bytes exist; otherwise does nothing.

@@ -1,12 +1,8 @@
 using System.Net.Http;
-using Android.Widget;
 using Xamarin.Forms;
 using Xamarin.Forms.Xaml;
-using DORVAREN.Language;
 using DORVAREN.CustomControls;
-using DORVAREN.Classes;
 using Xamarin.Essentials;
-using DORVAREN.Model;
 
 namespace DORVAREN.Views
 {

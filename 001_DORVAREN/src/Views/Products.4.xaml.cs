@@ -2,20 +2,12 @@ using Xamarin.Forms;
 using Xamarin.Forms.Xaml;
 using FFImageLoading.Forms;
 using DORVAREN.CustomControls;
-using DORVAREN.Model;
-using DORVAREN.Helper;
 using Xamarin.Essentials;
 
 namespace DORVAREN.Views
 {
-    [XamlCompilation(XamlCompilationOptions.Compile)]
     public partial class Products : ContentPage
     {
-        public Products()
-        {
-            InitializeComponent();
-        }
-
         /// <summary>
         /// Builds one product card for the list: a thumbnail, then a text block under it holding a
         /// bold one-line title, a red price and a location row. Each call returns a new view tree,

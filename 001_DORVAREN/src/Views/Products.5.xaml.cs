@@ -8,14 +8,8 @@ using Xamarin.Forms.Xaml;
 
 namespace DORVAREN.Views
 {
-	[XamlCompilation(XamlCompilationOptions.Compile)]
 	public partial class Products : ContentPage
 	{
-		public Products()
-		{
-			InitializeComponent();
-		}
-
 		private DataTemplate CreateAdItemTemplate()
 		{
 			// The factory runs once per realized cell, so every control below is built fresh for

@@ -2,26 +2,8 @@ using Xamarin.Forms;
 using Xamarin.Forms.Xaml;
 namespace DORVAREN.Views
 {
-    [XamlCompilation(XamlCompilationOptions.Compile)]
     public partial class Products : ContentPage
     {
-        public Products()
-        {
-            InitializeComponent();
-            // The view model is assigned after InitializeComponent so the named elements adjusted
-            // below already exist.
-            BindingContext = new ProductsViewModel();
-            // The vertical layout and fixed sizes apply only when both isizelg is exactly 600 and
-            // isizesm is exactly 372; any other pair keeps the XAML values unchanged.
-            if ((Application.Current as App).isizelg == 600 && (Application.Current as App).isizesm == 372)
-            {
-                StackProducts.Orientation = StackOrientation.Vertical;
-                parentSquareNativeAd.HeightRequest = 210;
-                CachedImage.WidthRequest = 371;
-                CachedImage.HeightRequest = 190;
-            }
-        }
-
         /// <summary>
         /// Builds one card per bound item; every binding path resolves against that item, so the
         /// property names must match the item type exactly, including IsFeaured.

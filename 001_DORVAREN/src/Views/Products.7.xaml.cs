@@ -1,15 +1,11 @@
 using FFImageLoading.Forms;
 using Plugin.InAppBilling;
 using DORVAREN.Models;
-using DORVAREN.Plugins.Logging;
-using DORVAREN.ViewModels;
-using DORVAREN.Views.PopUpPages;
 using Xamarin.Essentials;
 using Xamarin.Forms;
 
 namespace DORVAREN.Views
 {
-    [XamlCompilation(XamlCompilationOptions.Compile)]
     public partial class Products : ContentPage
     {
         /// <summary>

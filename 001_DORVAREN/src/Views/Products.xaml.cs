@@ -2,7 +2,6 @@ using DORVAREN.CustomControls;
 using DORVAREN.DependencyService;
 using DORVAREN.Models.Modules;
 using DORVAREN.Temp;
-using DORVAREN.ViewModels.Modules.TemplateVM;
 using DORVAREN.ViewModels.Modules.VM_UserProducts;
 using System;
 using System.IO;
@@ -24,6 +23,8 @@ namespace DORVAREN.Views
             InitializeComponent();
             vm = new UserProductsViewModel(this, this.Navigation);
             BindingContext = vm;
+            ProdCollec.ItemTemplate = CreateAdItemTemplate();
+            ProdCollec.Behaviors.Add(new Behaviours.ScrollviewBehariour());
         }
 
         // Scrolle when right button is clicked

@@ -1,4 +1,5 @@
 using Newtonsoft.Json;
+using DORVAREN.Data;
 using DORVAREN.DependencyService;
 using DORVAREN.Interface;
 using DORVAREN.LorrimexRepository;

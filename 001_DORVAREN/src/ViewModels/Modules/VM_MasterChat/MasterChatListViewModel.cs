@@ -5,7 +5,6 @@ using System.ComponentModel;
 using System.Globalization;
 using System.Runtime.CompilerServices;
 using DORVAREN.Data;
-using DORVAREN.Helpers;
 using DORVAREN.Interface;
 using DORVAREN.LorrimexRepository;
 using DORVAREN.Models.Modules;

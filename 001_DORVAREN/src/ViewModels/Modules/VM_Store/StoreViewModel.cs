@@ -13,7 +13,6 @@ using DORVAREN.Temp;
 using Newtonsoft.Json;
 using System.Linq;
 using System.Net.Http;
-using DORVAREN.Helpers;
 using Plugin.InAppBilling;
 using DORVAREN.Views;
 

@@ -1,0 +1,14 @@
+using System.Net.Http;
+using System.Threading.Tasks;
+
+namespace DORVAREN.Interface
+{
+    /// <summary>
+    /// Calls to the app's server.
+    /// </summary>
+    public interface ILUIRequest
+    {
+        Task<HttpResponseMessage> MakePost<T>(string APIFunction, T Objtect);
+        Task<HttpResponseMessage> MakeGetCall(string APIFunction);
+    }
+}

@@ -1,0 +1,10 @@
+namespace DORVAREN.Interface
+{
+    /// <summary>
+    /// The phone's push token.
+    /// </summary>
+    public interface ITokenService
+    {
+        string GetFirebaseTokenAsync();
+    }
+}
