@@ -115,6 +115,13 @@ namespace DORVAREN.Droid
             MessagingCenter.Send<object, IncommingObject>(this, "ChatMaster", chat);
         }
 
+        public override void OnDestroy()
+        {
+            hubConnection?.Stop();
+            Instance = null;
+            base.OnDestroy();
+        }
+
         public override IBinder OnBind(Intent intent)
         {
             return null;

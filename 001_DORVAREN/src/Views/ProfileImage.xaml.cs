@@ -138,7 +138,7 @@ namespace DORVAREN.Views
                     }
                     if (_Action == "")
                     {
-                        Application.Current.MainPage = new MainPageFLAY();
+                        Application.Current.MainPage = new NavigationPage(new MainPageFLAY());
                     }
                     else
                     {
@@ -162,7 +162,7 @@ namespace DORVAREN.Views
         {
             if (_Action == "")
             {
-                Application.Current.MainPage = new MainPageFLAY();
+                Application.Current.MainPage = new NavigationPage(new MainPageFLAY());
             }
             else
             {

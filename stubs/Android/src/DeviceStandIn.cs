@@ -4,8 +4,9 @@
 // plays the OS and the phone's user.
 //
 // DeviceStandIn, public members:
-//   Reset()                      a new phone: forgets services, notifications, channels, pending
-//                                intents, activities, alerts and queued answers.
+//   Reset()                      a new phone: the old one's running services are stopped (OnDestroy),
+//                                and services, notifications, channels, pending intents, activities,
+//                                alerts and queued answers are forgotten.
 //   Launch(Type) / Launch<T>()   the launcher icon: creates the activity (Intent MAIN, OnCreate(null),
 //                                OnResume) or, when the app is running, brings its top activity back.
 //   CurrentActivity              the activity on top (null: app not running).
@@ -113,6 +114,10 @@ namespace Android.App
 
         public static void Reset()
         {
+            foreach (Service service in RunningServices)
+            {
+                StopService(service);
+            }
             lock (gate)
             {
                 phone = new Phone();
