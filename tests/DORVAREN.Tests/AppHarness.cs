@@ -217,6 +217,16 @@ namespace DORVAREN.Tests
         }
 
         /// <summary>
+        /// The list's view of one item, made from its template as the platform renderer makes it.
+        /// </summary>
+        public static View Item(ItemsView list, object item)
+        {
+            var view = (View)list.ItemTemplate.CreateContent();
+            view.BindingContext = item;
+            return view;
+        }
+
+        /// <summary>
         /// The user clicks the button with that text.
         /// </summary>
         public static void Click(Element root, string text)

@@ -263,7 +263,35 @@ namespace Xamarin.Forms.Platform.Android
 
         public IIsolatedStorageFile GetUserStoreForApplication()
         {
-            throw new NotSupportedException("No isolated storage on the stand-in device.");
+            return new AppStorage();
+        }
+
+        /// <summary>
+        /// The app's private files (Xamarin.Forms keeps its image cache there): a folder in the
+        /// phone's data folder.
+        /// </summary>
+        sealed class AppStorage : IIsolatedStorageFile
+        {
+            static string Full(string path) => System.IO.Path.Combine(
+                Environment.GetFolderPath(Environment.SpecialFolder.LocalApplicationData, Environment.SpecialFolderOption.Create), "files", path);
+
+            public Task CreateDirectoryAsync(string path)
+            {
+                System.IO.Directory.CreateDirectory(Full(path));
+                return Task.CompletedTask;
+            }
+
+            public Task<bool> GetDirectoryExistsAsync(string path) => Task.FromResult(System.IO.Directory.Exists(Full(path)));
+
+            public Task<bool> GetFileExistsAsync(string path) => Task.FromResult(System.IO.File.Exists(Full(path)));
+
+            public Task<DateTimeOffset> GetLastWriteTimeAsync(string path) => Task.FromResult(new DateTimeOffset(System.IO.File.GetLastWriteTimeUtc(Full(path))));
+
+            public Task<System.IO.Stream> OpenFileAsync(string path, System.IO.FileMode mode, System.IO.FileAccess access)
+                => Task.FromResult<System.IO.Stream>(System.IO.File.Open(Full(path), mode, access));
+
+            public Task<System.IO.Stream> OpenFileAsync(string path, System.IO.FileMode mode, System.IO.FileAccess access, System.IO.FileShare share)
+                => Task.FromResult<System.IO.Stream>(System.IO.File.Open(Full(path), mode, access, share));
         }
 
         public void OpenUriAction(Uri uri)

@@ -82,6 +82,9 @@ namespace DORVAREN.ViewModels.Modules.VM_Lookup
             get { return _SelectedMonkey; }
             set
             {
+                // The list's two-way binding writes the same pick back: it opens the ad once.
+                if (value == _SelectedMonkey)
+                    return;
                 _SelectedMonkey = value;
                 OnPropertyChanged("SelectedMonkey");
                 if (value != null)

@@ -78,6 +78,9 @@ namespace DORVAREN.ViewModels.Modules.VM_UserProducts
             get { return _SelectedCategory; }
             set
             {
+                // The list's two-way binding writes the same pick back: it opens the search once.
+                if (value == _SelectedCategory)
+                    return;
                 _SelectedCategory = value;
                 OnPropertyChanged("SelectedCategory");
                 if (value != null)
