@@ -98,7 +98,7 @@ namespace DORVAREN.Droid
                     Timestamp = DateTime.Now,
                     IsInComming = true,
                     FromUserId = Prmm.Chat.ToUserId,
-                    FromUserName = Prmm.Chat.ToUserId,
+                    FromUserName = Prmm.Chat.ToUserName,
                     ToUserName = Prmm.Chat.FromUserName,
                     ToUserId = Prmm.Chat.FromUserId,
                     IsRead = false,
