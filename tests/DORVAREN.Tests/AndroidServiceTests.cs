@@ -1,0 +1,142 @@
+using System;
+using System.IO;
+using System.Linq;
+using System.Threading.Tasks;
+using Android.App;
+using Android.Content;
+using DORVAREN.DependencyService;
+using DORVAREN.Droid;
+using DORVAREN.Models.Modules;
+using DORVAREN.Temp;
+using DORVAREN.ViewModels.Modules.VM_Categories;
+using DORVAREN.Views;
+using Firebase.Messaging;
+using Microsoft.AspNet.SignalR.Client;
+using Newtonsoft.Json;
+using Xunit;
+
+namespace DORVAREN.Tests
+{
+    /// <summary>
+    /// What Android runs by itself: push messages, the push token, start at boot, the periodic
+    /// worker, the job service and the notification service.
+    /// </summary>
+    public class AndroidServiceTests
+    {
+        static string ChatJson(string from, UserProfile to, string text)
+        {
+            return JsonConvert.SerializeObject(new IncommingObject
+            {
+                Module = "chat",
+                Chat = new ChatTrans { ChatMessage = text, From = from, To = to.FK_UserId, FromUser = "Yan Other", FromUserId = from, FromUserName = "Yan Other", ToUserId = to.FK_UserId, ToUserName = to.FirstName + " " + to.LastName }
+            });
+        }
+
+        [Fact]
+        public async Task PushMessageIsStoredNotifiedAndItsTapOpensTheConversation()
+        {
+            Phone phone = Phone.New().Launch();
+            UserProfile me = await phone.Register("Xia");
+            int before = DeviceStandIn.NotificationLog.Count;
+
+            DeviceStandIn.DeliverPush(new RemoteMessage("Yan", ChatJson("77", me, "Still free?")));
+            DeviceStandIn.DeliverPush(new RemoteMessage("Yan", ChatJson("77", me, "Hello?")));
+            DeviceStandIn.DeliverPush(new RemoteMessage(null, null, new System.Collections.Generic.Dictionary<string, string> { ["k"] = "v" }));
+
+            Assert.Single(phone.Db.SelectAll<ChatUser>(), u => u.FK_User == "77");
+            Assert.Equal(new[] { "Still free?", "Hello?" }, phone.Db.SelectAll<ChatMaster>().Where(m => m.IsInComming && !m.IsRead).Select(m => m.ChatMessage));
+            var posted = DeviceStandIn.NotificationLog.Skip(before).ToList();
+            Assert.Equal(2, posted.Count);
+            Assert.Equal("Yan Other", posted[1].Notification.Title);
+            Assert.Equal("Hello?", posted[1].Notification.Text);
+
+            DeviceStandIn.TapNotification(posted[0].Id);
+            var chat = (ChatViewModel)phone.ShownAs<Chat>().BindingContext;
+            Assert.Equal("Yan Other", chat.SellerName);
+            Assert.Equal("77", TempData.ChatCurrentUser);
+        }
+
+        [Fact]
+        public async Task TheIssuedTokenReachesTheProfileAndTheServer()
+        {
+            UserProfile user = await Server.User("Zed");
+            await Server.Post("UpdateNotifToken", new SP_PublishAds { FK_User = user.FK_UserId, NotifToken = "old-token" });
+            Phone phone = Phone.New().Launch();
+            string token = DeviceStandIn.IssueToken();
+            Assert.Equal(token, TempData.MasterNotificationToken);
+            var form = (DORVAREN.ViewModels.Modules.VM_UserAccount.UserAccountViewModel)phone.ShownAs<UserAccount>().BindingContext;
+            form.LoginEmail = user.Username;
+            form.Password = "secret";
+            form.IC_LoginUser.Execute(null);
+            await Phone.Until(() => phone.Shown is Products, "the main page");
+            Assert.Equal("old-token", phone.Profile.NotifToken);
+
+            DeviceStandIn.Reset();
+            phone.Launch();
+            await Phone.Until(() => phone.Profile.NotifToken == token, "the start to send the token");
+            Assert.Equal(token, (await Server.Post<ChatTrans>("GetNotiTokens", new ChatTrans { To = user.FK_UserId })).NotifToken);
+
+            File.Delete(Path.Combine(Environment.GetFolderPath(Environment.SpecialFolder.LocalApplicationData), "firebase-messaging-token"));
+            string renewed = DeviceStandIn.IssueToken();
+            Assert.NotEqual(token, renewed);
+            await Phone.Until(() => phone.Profile.NotifToken == renewed && TempData.MasterNotificationToken == renewed, "OnNewToken to keep the token");
+            await Phone.Until(() => Server.Post<ChatTrans>("GetNotiTokens", new ChatTrans { To = user.FK_UserId }).Result.NotifToken == renewed, "the server to get it");
+        }
+
+        [Fact]
+        public void BootStartsTheChatServiceOnce()
+        {
+            Phone.New();
+
+            DeviceStandIn.SendBootCompleted();
+            DeviceStandIn.SendBootCompleted();
+
+            Assert.IsType<YourForegroundService>(Assert.Single(DeviceStandIn.RunningServices));
+            Assert.Contains(DeviceStandIn.Notifications, n => n.IsForeground && n.Id == 10012);
+        }
+
+        [Fact]
+        public async Task PeriodicWorkerSendsThroughTheHub()
+        {
+            Phone.New();
+            var connection = new HubConnection(Server.Root);
+            IHubProxy hub = connection.CreateHubProxy("ChatHub");
+            var heard = new TaskCompletionSource<string>();
+            hub.On<string, string>("broadcastMessage", (user, message) => heard.TrySetResult(user));
+            await connection.Start();
+
+            Assert.Equal("Success", DeviceStandIn.RunWorker<MyPeriodicWorker>().ToString());
+
+            Assert.Same(heard.Task, await Task.WhenAny(heard.Task, Task.Delay(15000)));
+            connection.Stop();
+        }
+
+        [Fact]
+        public void JobServiceGoesForegroundOnItsOwnChannel()
+        {
+            Phone.New();
+
+            DeviceStandIn.EnqueueWork(typeof(MyJobIntentService), new Intent());
+
+            var shown = Assert.Single(DeviceStandIn.NotificationLog);
+            Assert.Equal(10014, shown.Id);
+            Assert.Equal("Foreground Service", shown.Notification.Title);
+            Assert.Equal("Running...", shown.Notification.Text);
+            Assert.Contains(DeviceStandIn.Channels, c => c.Id == "cecwec10014");
+        }
+
+        [Fact]
+        public async Task NotificationServicePostsTheChat()
+        {
+            Phone phone = Phone.New().Launch();
+            UserProfile me = await phone.Register("Ari");
+            int before = DeviceStandIn.Notifications.Count;
+
+            Xamarin.Forms.DependencyService.Get<INotificationService>().ShowNotification(ChatJson("88", me, "Ping"), Application.Context);
+
+            var posted = DeviceStandIn.Notifications.Skip(before).Single().Notification;
+            Assert.Equal("Yan Other", posted.Title);
+            Assert.Equal("Ping", posted.Text);
+        }
+    }
+}
