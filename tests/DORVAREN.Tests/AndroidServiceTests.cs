@@ -71,6 +71,14 @@ namespace DORVAREN.Tests
             await Phone.Until(() => phone.Shown is Products, "the main page");
             Assert.Equal("old-token", phone.Profile.NotifToken);
 
+            string api = Environment.GetEnvironmentVariable("DORVAREN_API");
+            Environment.SetEnvironmentVariable("DORVAREN_API", "http://127.0.0.1:9/");
+            DeviceStandIn.Reset();
+            phone.Launch();
+            await Task.Delay(500);
+            Environment.SetEnvironmentVariable("DORVAREN_API", api);
+            Assert.Equal("old-token", phone.Profile.NotifToken);
+
             DeviceStandIn.Reset();
             phone.Launch();
             await Phone.Until(() => phone.Profile.NotifToken == token, "the start to send the token");

@@ -143,6 +143,26 @@ namespace DORVAREN.Tests
         }
 
         [Fact]
+        public async Task ConversationListTakesContactPhotosFromTheServer()
+        {
+            Phone phone = Phone.New().Launch();
+            UserProfile me = await phone.Register("Yul");
+            OtherPhone other = await OtherPhone.Start("Zoe");
+            await WriteToSeller(phone, me, other, "Hi");
+            Assert.Null(phone.Db.SelectAll<ChatUser>().Single().FromPhoto);
+            byte[] photo = System.IO.File.ReadAllBytes(System.Environment.GetEnvironmentVariable("DORVAREN_PHOTO"));
+            await Server.Post<UserProfile>("UpdateProfilePhoto", new UserProfile { FK_UserId = other.User.FK_UserId, ProfilePhoto = photo });
+
+            DeviceStandIn.Reset();
+            phone.Launch();
+
+            await Phone.Until(() => phone.Db.SelectAll<ChatUser>().Single().FromPhoto != null, "the contact's photo");
+            Assert.Equal(photo, phone.Db.SelectAll<ChatUser>().Single().FromPhoto);
+            var list = (MasterChatListViewModel)phone.Tab<MasterChatList>().BindingContext;
+            Assert.Equal(photo, Assert.Single(list.LstUserChat).FromAPhoto);
+        }
+
+        [Fact]
         public async Task ClearChatEmptiesTheConversation()
         {
             Phone phone = Phone.New().Launch();

@@ -31,8 +31,8 @@ namespace DORVAREN.Services
             }
             catch (Exception EXC)
             {
-                /// It did not work :(
-                return new HttpResponseMessage();
+                /// It did not work :( so the answer is a failure status, which callers check.
+                return new HttpResponseMessage(System.Net.HttpStatusCode.ServiceUnavailable);
             }
         }
 
