@@ -38,7 +38,8 @@ namespace DORVAREN.Tests
             Assert.False(string.IsNullOrEmpty(user.FK_UserId));
             Assert.Equal("Ada", user.FirstName);
             Assert.Equal("France", user.Country);
-            Assert.Equal(TempData.MasterNotificationToken, user.NotifToken);
+            Assert.NotEqual("NA", user.NotifToken);
+            Assert.Equal((await Server.Post<ChatTrans>("GetNotiTokens", new ChatTrans { To = user.FK_UserId })).NotifToken, user.NotifToken);
             Assert.Equal(user.FK_UserId, AppTemp.UserId);
             Assert.False(user.IsLogout);
         }

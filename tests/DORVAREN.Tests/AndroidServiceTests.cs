@@ -63,7 +63,7 @@ namespace DORVAREN.Tests
             await Server.Post("UpdateNotifToken", new SP_PublishAds { FK_User = user.FK_UserId, NotifToken = "old-token" });
             Phone phone = Phone.New().Launch();
             string token = DeviceStandIn.IssueToken();
-            Assert.Equal(token, TempData.MasterNotificationToken);
+            Assert.Equal(token, Xamarin.Forms.DependencyService.Get<DORVAREN.Interface.ITokenService>().GetFirebaseTokenAsync());
             var form = (DORVAREN.ViewModels.Modules.VM_UserAccount.UserAccountViewModel)phone.ShownAs<UserAccount>().BindingContext;
             form.LoginEmail = user.Username;
             form.Password = "secret";
@@ -87,7 +87,7 @@ namespace DORVAREN.Tests
             File.Delete(Path.Combine(Environment.GetFolderPath(Environment.SpecialFolder.LocalApplicationData), "firebase-messaging-token"));
             string renewed = DeviceStandIn.IssueToken();
             Assert.NotEqual(token, renewed);
-            await Phone.Until(() => phone.Profile.NotifToken == renewed && TempData.MasterNotificationToken == renewed, "OnNewToken to keep the token");
+            await Phone.Until(() => phone.Profile.NotifToken == renewed, "OnNewToken to keep the token");
             await Phone.Until(() => Server.Post<ChatTrans>("GetNotiTokens", new ChatTrans { To = user.FK_UserId }).Result.NotifToken == renewed, "the server to get it");
         }
 

@@ -121,11 +121,17 @@ namespace DORVAREN.Tests
             _ = Server.Root;
             DeviceStandIn.Reset();
             Environment.SetEnvironmentVariable("XDG_DATA_HOME", Server.Folder());
+            // The earlier phones' pages, still subscribed in this process, may read the new
+            // phone's store before its app first starts and makes the tables.
+            new LorrimexDatabase().CreateDB();
             TempData.HasPost = TempData.IsPostView = TempData.IsUserPrefrences = TempData.IsPhotoBind = TempData.CheckSet = false;
             TempData.lorrimexCam = null;
             TempData.ProfileImageArray = TempData.ProfileImageArrayThumb = TempData.UserDisplayProfileImageArray = null;
             TempData.ChatCurrentUser = "";
             TempData.PsPG = null;
+            // The chat pages share one static database handle, made when the app starts.
+            foreach (Type shared in new[] { typeof(DORVAREN.ViewModels.Modules.VM_Categories.ChatViewModel), typeof(DORVAREN.ViewModels.Modules.VM_MasterChat.MasterChatListViewModel) })
+                shared.GetField("ILR", BindingFlags.NonPublic | BindingFlags.Static).SetValue(null, new LorrimexDatabase());
             return new Phone();
         }
 

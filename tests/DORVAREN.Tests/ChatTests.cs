@@ -72,7 +72,7 @@ namespace DORVAREN.Tests
             SP_PublishAds ad = await Server.Ad(other.User, "Guitar");
             await phone.Navigation.PushAsync(new ProDetails(ad));
             var details = (UsrProDetailViewModel)phone.Shown.BindingContext;
-            await Phone.Until(() => details.AdsUser != null, "the ad");
+            await Phone.Until(() => details.AdsUser != null && !details.Loader, "the ad");
             details.IC_ChatTapCommand.Execute(null);
             var chat = (ChatViewModel)phone.ShownAs<Chat>().BindingContext;
             chat.TxtMsg = text;
@@ -98,7 +98,7 @@ namespace DORVAREN.Tests
 
             await other.Send(me, "Yes it is");
             await Phone.Until(() => phone.Db.SelectAll<ChatMaster>().Any(m => m.IsInComming), "the answer stored");
-            Assert.Contains(DeviceStandIn.Notifications, n => n.Notification.Title == "Sam Other" && n.Notification.Text == "Yes it is");
+            await Phone.Until(() => DeviceStandIn.Notifications.Any(n => n.Notification.Title == "Sam Other" && n.Notification.Text == "Yes it is"), "the notification");
             var list = (MasterChatListViewModel)phone.Tab<MasterChatList>().BindingContext;
             await Phone.Until(() => list.LstUserChat.Count == 1 && list.LstUserChat[0].lastMessage == "Yes it is", "the conversation listed");
             Assert.Equal("1 New Message", list.LstUserChat[0].PendingSeen);

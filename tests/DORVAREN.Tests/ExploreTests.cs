@@ -63,7 +63,7 @@ namespace DORVAREN.Tests
             vm.SelectedMonkey = vm.LstProducts.First(a => a.AdsTitle == "Walnut desk");
             var page = phone.ShownAs<ProDetails>();
             var details = (UsrProDetailViewModel)page.BindingContext;
-            await Phone.Until(() => details.SellTitle == "Walnut desk", "the ad's details");
+            await Phone.Until(() => details.SellTitle == "Walnut desk" && !details.Loader, "the ad's details");
 
             Assert.Equal("EUR 120", details.Price);
             Assert.Equal("About Walnut desk", details.SellDesc);

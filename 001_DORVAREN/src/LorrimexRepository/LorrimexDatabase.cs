@@ -8,11 +8,12 @@ using SQLite;
 namespace DORVAREN.LorrimexRepository
 {
     /// <summary>
-    /// The local database: one SQLite file in the app's data folder, opened for each call.
+    /// The local database: one SQLite file in the app's data folder (as it is when the handle is
+    /// made), opened for each call.
     /// </summary>
     public class LorrimexDatabase : ILorrimexRepository
     {
-        static string DbPath => Path.Combine(
+        readonly string DbPath = Path.Combine(
             Environment.GetFolderPath(Environment.SpecialFolder.LocalApplicationData, Environment.SpecialFolderOption.Create),
             "Lorrimex.db3");
 
