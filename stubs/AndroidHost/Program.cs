@@ -6,6 +6,12 @@ using System;
 using Android.App;
 using Xamarin.Forms;
 
+// A setting left unset points at the replacement server's usual address on this machine, so the
+// run never reaches for the addresses written in the app.
+foreach (var (name, value) in new[] { ("DORVAREN_API", "http://127.0.0.1:5080/"), ("DORVAREN_MEDIA", "http://127.0.0.1:5080/"), ("DORVAREN_HUB", "http://127.0.0.1:5080/signalr") })
+{
+    Environment.SetEnvironmentVariable(name, Environment.GetEnvironmentVariable(name) ?? value);
+}
 DeviceStandIn.Launch<DORVAREN.Droid.MainActivity>();
 Page shown = Xamarin.Forms.Application.Current.MainPage;
 if (shown is NavigationPage navigation)
