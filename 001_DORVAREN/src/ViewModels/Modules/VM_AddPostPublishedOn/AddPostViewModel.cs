@@ -46,7 +46,7 @@ namespace DORVAREN.ViewModels.Modules.VM_AddPostPublishedOn
             Countries = TempData.BindLocData();
             SelectedCurrency = UserProductsViewModel.UserCurrency();
             Location = SelectedCurrency?.CountryName;
-            LoadCategories(0);
+            LoadCategories();
         }
 
         public AddPostViewModel(AddPost Page, INavigation navigation, SP_PublishAds obj) : this(Page, navigation)
@@ -83,7 +83,10 @@ namespace DORVAREN.ViewModels.Modules.VM_AddPostPublishedOn
         #endregion
 
         #region Methods
-        private async void LoadCategories(int selectedId)
+        /// <summary>
+        /// Lists the server's categories and picks the edited ad's one, if any.
+        /// </summary>
+        private async void LoadCategories()
         {
             try
             {
@@ -92,7 +95,7 @@ namespace DORVAREN.ViewModels.Modules.VM_AddPostPublishedOn
                 {
                     CategoryList = JsonConvert.DeserializeObject<List<AdsCategories>>(await response.Content.ReadAsStringAsync())
                         .Select(s => new CarouselData() { Id = s.Id, Name = s.CategoryName }).ToList();
-                    SelectedCategory = CategoryList.FirstOrDefault(s => s.Id == selectedId);
+                    SelectedCategory = CategoryList.FirstOrDefault(s => s.Id == _Ad?.FK_Category);
                 }
             }
             catch (Exception)
@@ -117,7 +120,7 @@ namespace DORVAREN.ViewModels.Modules.VM_AddPostPublishedOn
                     Price = _Ad.Price.ToString("0.##");
                     Location = _Ad.Location;
                     SelectedCurrency = Countries.FirstOrDefault(s => s.Code == _Ad.CurrencyCode && s.CountryName == Location) ?? Countries.FirstOrDefault(s => s.Code == _Ad.CurrencyCode);
-                    LoadCategories(_Ad.FK_Category);
+                    SelectedCategory = CategoryList.FirstOrDefault(s => s.Id == _Ad.FK_Category);
                     _Page.UpdatePostPopulateAdList((_Ad.AdsImagesSrc ?? new List<string>()).Select(s => new SP_PublishAds() { AdsThumbnailSrc = s }).ToList());
                 }
             }

@@ -26,7 +26,6 @@ namespace DORVAREN.ViewModels.Modules.VM_Categories
         }
 
         #region Page Member
-        Categories _Page;
         INavigation _navigation;
         Currency _LocaDat;
         string _AdMasterType;
@@ -39,7 +38,6 @@ namespace DORVAREN.ViewModels.Modules.VM_Categories
 
         public CategoriesViewModel(Categories Page, INavigation navigation, ObservableCollection<AdsCategories> OC, Currency LocaDat)
         {
-            _Page = Page;
             _navigation = navigation;
             _LocaDat = LocaDat;
             MyDataSourceCateg = OC;

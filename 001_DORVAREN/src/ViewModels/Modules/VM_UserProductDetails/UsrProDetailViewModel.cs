@@ -32,7 +32,6 @@ namespace DORVAREN.ViewModels.Modules.VM_UserProductDetails
         }
 
         #region Page Member
-        ProDetails _Page;
         INavigation _navigation;
         ILUIRequest _Request = new LORRIMEXRequest();
         SP_PublishAds _Ad;
@@ -41,7 +40,6 @@ namespace DORVAREN.ViewModels.Modules.VM_UserProductDetails
 
         public UsrProDetailViewModel(ProDetails Page, INavigation navigation, SP_PublishAds Ad)
         {
-            _Page = Page;
             _navigation = navigation;
             _Ad = Ad;
             LoadDetails();

@@ -31,7 +31,6 @@ namespace DORVAREN.ViewModels.Modules.VM_UserProducts
 
         #region Page Member
         const int PageSize = 10;
-        Products _Page;
         INavigation _navigation;
         ILUIRequest _Request = new LORRIMEXRequest();
         bool _IsLoading;
@@ -41,7 +40,6 @@ namespace DORVAREN.ViewModels.Modules.VM_UserProducts
 
         public UserProductsViewModel(Products Page, INavigation navigation)
         {
-            _Page = Page;
             _navigation = navigation;
             TempData.GlobalNavigation = navigation;
             MyDataSourceCateg = new ObservableCollection<AdsCategories>();
