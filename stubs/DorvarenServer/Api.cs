@@ -68,12 +68,12 @@ internal static class Api
             Store.SetPassword(u, p.Password!);
             s.Users.Add(u);
             s.Save();
-            return Ok(Profile(u));
+            return Ok(Profile(s, u));
         });
         Post<UserProfileIn>(app, s, "LoginUser", p =>
         {
             var u = s.FindByName(p.Username);
-            return u != null && Store.CheckPassword(u, p.Password) ? Ok(Profile(u)) : Fail(401, "Wrong email or password.");
+            return u != null && Store.CheckPassword(u, p.Password) ? Ok(Profile(s, u)) : Fail(401, "Wrong email or password.");
         });
         Post<PublishAdsIn>(app, s, "UpdateNotifToken", p =>
         {
@@ -166,7 +166,7 @@ internal static class Api
     static IResult Fail(int status, string reason) => Results.Text(reason, "text/plain; charset=utf-8", statusCode: status);
     static bool Empty(string? v) => string.IsNullOrWhiteSpace(v);
 
-    static object Profile(User u) => new { FK_UserId = u.Id, u.FirstName, u.LastName, u.Username, u.Country, u.ContactNo, u.NotifToken, u.UserThumbnailSrc };
+    static object Profile(Store s, User u) => new { FK_UserId = u.Id, u.FirstName, u.LastName, u.Username, u.Country, u.ContactNo, u.NotifToken, u.UserThumbnailSrc, MyListingsCount = s.Ads.Count(a => a.FK_User == u.Id) };
 
     static IEnumerable<Ad> Newest(IEnumerable<Ad> ads) => ads.OrderByDescending(a => a.Id);
 

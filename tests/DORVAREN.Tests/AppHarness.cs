@@ -93,15 +93,16 @@ namespace DORVAREN.Tests
         }
 
         /// <summary>
-        /// An ad of that user, published straight on the server with one small photo.
+        /// An ad of that user, published straight on the server with one small photo (Electronics
+        /// unless another category is given).
         /// </summary>
-        public static Task<SP_PublishAds> Ad(UserProfile owner, string title, double price = 10)
+        public static Task<SP_PublishAds> Ad(UserProfile owner, string title, double price = 10, int category = 2)
         {
             byte[] photo = File.ReadAllBytes(Environment.GetEnvironmentVariable("DORVAREN_PHOTO"));
             return Post<SP_PublishAds>("PublishAd", new SP_PublishAds
             {
                 FK_User = owner.FK_UserId, AdsTitle = title, AdsDescription = "About " + title, Price = price, CurrencyCode = "EUR",
-                FK_Category = 2, Location = "France", AdMasterType = "Sale",
+                FK_Category = category, Location = "France", AdMasterType = "Sale",
                 AdsImages = new List<byte[]> { photo }, AdsImagesThumb = new List<byte[]> { photo }
             });
         }

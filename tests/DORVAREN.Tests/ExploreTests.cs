@@ -97,6 +97,10 @@ namespace DORVAREN.Tests
             Assert.Equal("Plush " + word, lookup.LstProducts[0].AdsTitle);
             Assert.Equal(word, lookup.Search);
             Assert.True(lookup.ShowstkSearch);
+            lookup.SelectedMonkey = lookup.LstProducts[0];
+            phone.ShownAs<ProDetails>();
+            Assert.True(Xamarin.Forms.Application.Current.MainPage.SendBackButtonPressed());
+            Assert.IsType<LookUp>(phone.Shown);
 
             lookup.TxtSearch = "nothing-like-this-" + word;
             lookup.IC_GoSearchGo.Execute(null);
@@ -116,6 +120,7 @@ namespace DORVAREN.Tests
             string word = "teapot" + Server.Unique();
             await Server.Ad(seller, "Cheap " + word, 5);
             await Server.Ad(seller, "Dear " + word, 500);
+            await Server.Ad(seller, "Pet " + word, 500, 8);
             var (phone, vm) = await Explore();
 
             vm.SelectedCategory = vm.MyDataSourceCateg.First(c => c.Id == 2);
@@ -128,6 +133,15 @@ namespace DORVAREN.Tests
             var page = phone.ShownAs<Categories>();
             var filters = (CategoriesViewModel)page.BindingContext;
             Assert.Equal("France", filters.SelectedCountry.CountryName);
+            CheckBox tick = Phone.Find<CheckBox>(Phone.Item(Phone.Find<CollectionView>(page), filters.MyDataSourceCateg.First(c => c.Id == 8)));
+            tick.IsChecked = true;
+            filters.IC_ApplyFilters.Execute(null);
+            var ticked = (LookupViewModel)phone.ShownAs<LookUp>().BindingContext;
+            await Phone.Until(() => ticked.LstProducts.Any(a => a.AdsTitle == "Pet " + word), "the ticked category's ads");
+            Assert.DoesNotContain(ticked.LstProducts, a => a.AdsTitle == "Dear " + word);
+            await phone.Navigation.PopAsync();
+            filters.IC_ClearAll.Execute(null);
+            Assert.False(tick.IsChecked);
             Phone.Find<CollectionView>(page).SelectedItem = filters.MyDataSourceCateg.First(c => c.Id == 2);
             filters.priceMin = "100";
             filters.priceMax = "1000";

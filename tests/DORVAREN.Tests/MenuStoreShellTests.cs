@@ -69,7 +69,9 @@ namespace DORVAREN.Tests
             var live = phone.Tab<LivePro>();
             var map = live.FindByName<WebView>("mapWebView");
 
+            System.Globalization.CultureInfo.CurrentCulture = new System.Globalization.CultureInfo("fr-FR");
             live.SendAppearing();
+            System.Globalization.CultureInfo.CurrentCulture = System.Globalization.CultureInfo.InvariantCulture;
             Assert.Contains("/maps/@37.7749,-122.4194,12z", ((UrlWebViewSource)map.Source).Url);
             map.Source = null;
             live.SendDisappearing();

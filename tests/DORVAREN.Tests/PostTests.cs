@@ -58,7 +58,9 @@ namespace DORVAREN.Tests
             Phone phone = Phone.New().Launch();
             UserProfile user = await phone.Register("Max");
             ((UserProductsViewModel)phone.Tab<Products>().BindingContext).ShowPostView.Execute(null);
-            var form = (AddPostViewModel)phone.ShownAs<AddPost>().BindingContext;
+            var page = phone.ShownAs<AddPost>();
+            var form = (AddPostViewModel)page.BindingContext;
+            Assert.Equal(form.Countries.FindIndex(c => c.CountryName == "France"), Phone.Find<Picker>(page, p => p.Title == "Currency").SelectedIndex);
 
             form.AdsTitle = "No photo";
             form.IC_Publish.Execute(null);
@@ -135,6 +137,7 @@ namespace DORVAREN.Tests
         public async Task AccountTabShowsTheUserAndAPendingPostOpensTheForm()
         {
             UserProfile user = await Server.User("Pia");
+            await Server.Ad(user, "Pia's lamp");
             Phone phone = Phone.New().Launch();
             var form = (DORVAREN.ViewModels.Modules.VM_UserAccount.UserAccountViewModel)phone.ShownAs<UserAccount>().BindingContext;
             form.LoginEmail = user.Username;
@@ -148,7 +151,7 @@ namespace DORVAREN.Tests
             Assert.Equal("Other", account.Lname);
             Assert.Equal(user.Username, account.Eml);
             Assert.Equal("N/A", account.Cnt);
-            Assert.Equal("0", account.ListingCount);
+            Assert.Equal("1", account.ListingCount);
 
             TempData.HasPost = true;
             account.SendDisappearing();

@@ -1,3 +1,4 @@
+using System;
 using Xamarin.Essentials;
 using Xamarin.Forms;
 using Xamarin.Forms.Xaml;
@@ -26,7 +27,7 @@ namespace DORVAREN.Views
             int zoom = 12;
             // Centre and zoom go in the path as @latitude,longitude,zoomz, for example
             // @37.7749,-122.4194,12z.
-            string map = $"https://www.google.com/maps/@{latitude},{longitude},{zoom}z/data=!3m1!1e3";
+            string map = FormattableString.Invariant($"https://www.google.com/maps/@{latitude},{longitude},{zoom}z/data=!3m1!1e3");
             // Assigned in OnAppearing, so the source is set again each time the page appears.
             mapWebView.Source = map;
         }

@@ -114,7 +114,7 @@ namespace DORVAREN.Views
                 else
                 {
                     Navigation.PopAsync();
-                    return false;
+                    return true;
                 }
 
             }

@@ -44,7 +44,7 @@ namespace DORVAREN.ViewModels.Modules.VM_AddPostPublishedOn
             _navigation = navigation;
             TempData.PsPG = Page;
             Countries = TempData.BindLocData();
-            SelectedCurrency = UserProductsViewModel.UserCurrency();
+            SelectedCurrency = Countries.FirstOrDefault(s => s.CountryName == AppRes.AppTemp.Country);
             Location = SelectedCurrency?.CountryName;
             LoadCategories();
         }

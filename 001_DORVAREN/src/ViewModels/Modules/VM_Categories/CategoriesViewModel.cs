@@ -106,6 +106,8 @@ namespace DORVAREN.ViewModels.Modules.VM_Categories
         {
             SelectedMonkey = null;
             _subCategoriesList.ForEach(s => s.SelectedCategory = null);
+            foreach (AdsCategories ticked in MyDataSourceCateg.Where(c => c.IsSelect))
+                ticked.IsSelect = false;
             SelectedCountry = _LocaDat == null ? null : Countries.FirstOrDefault(s => s.CountryName == _LocaDat.CountryName);
             _DistValAct = 0;
             DistValAct = 1;
@@ -117,7 +119,7 @@ namespace DORVAREN.ViewModels.Modules.VM_Categories
         {
             double.TryParse(priceMin, out double min);
             double.TryParse(priceMax, out double max);
-            AdsCategories category = _subCategoriesList.Where(s => s.IsCategorySelected).Select(s => s.SelectedCategory).FirstOrDefault() ?? SelectedMonkey;
+            AdsCategories category = _subCategoriesList.Where(s => s.IsCategorySelected).Select(s => s.SelectedCategory).FirstOrDefault() ?? SelectedMonkey ?? MyDataSourceCateg.FirstOrDefault(c => c.IsSelect);
             await _navigation.PushAsync(new LookUp(new SP_PublishAds()
             {
                 FK_Category = category != null ? category.Id : 0,

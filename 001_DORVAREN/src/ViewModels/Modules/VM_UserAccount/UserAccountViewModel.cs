@@ -147,7 +147,8 @@ namespace DORVAREN.ViewModels.Modules.VM_UserAccount
 
         /// <summary>
         /// Writes the signed-in user over the first local profile row (or adds it) and loads it
-        /// into AppTemp as the app does at start. Another user's photo and count are not kept.
+        /// into AppTemp as the app does at start. Another user's photo is not kept; the listing count
+        /// is the server's.
         /// </summary>
         private void StoreProfile(UserProfile user)
         {
@@ -155,7 +156,6 @@ namespace DORVAREN.ViewModels.Modules.VM_UserAccount
             if (row.FK_UserId != user.FK_UserId)
             {
                 row.ProfilePhoto = null;
-                row.MyListingsCount = 0;
             }
             row.FK_UserId = user.FK_UserId;
             row.FirstName = user.FirstName;
@@ -165,6 +165,7 @@ namespace DORVAREN.ViewModels.Modules.VM_UserAccount
             row.Country = user.Country;
             row.ContactNo = user.ContactNo;
             row.NotifToken = user.NotifToken;
+            row.MyListingsCount = user.MyListingsCount;
             row.IsLogout = false;
             if (row.Id == 0)
                 ILR.Insert(row);
