@@ -50,9 +50,9 @@ namespace DORVAREN.Droid
             // one on tap.
             intent.SetFlags(ActivityFlags.ClearTop | ActivityFlags.SingleTop);
             intent.PutExtra("DataLo", parm);
-            // Request code 0 with no Update flag means every notification shares one pending
-            // intent slot.
-            PendingIntent pendingIntent = PendingIntent.GetActivity(MainActivity.Instance, 0, intent, PendingIntentFlags.Immutable);
+            // Asked under the id this notification gets below and updated, so a tap carries this
+            // message's extras.
+            PendingIntent pendingIntent = PendingIntent.GetActivity(MainActivity.Instance, SERVICE_NOTIFICATION_ID + 1, intent, PendingIntentFlags.Immutable | PendingIntentFlags.UpdateCurrent);
 
 
             // The notification body must be the JSON chat object; a non-JSON body throws here

@@ -36,6 +36,9 @@ namespace DORVAREN.Droid
         {
             base.OnCreate();
             Instance = this;
+            // Started at boot the app's activity has not run yet: the hub's handler needs Forms.
+            if (!Forms.IsInitialized)
+                Forms.Init(this, null);
         }
 
         public override StartCommandResult OnStartCommand(Intent intent, StartCommandFlags flags, int startId)

@@ -23,12 +23,12 @@ namespace DORVAREN.Tests
     /// </summary>
     public class AndroidServiceTests
     {
-        static string ChatJson(string from, UserProfile to, string text)
+        static string ChatJson(string from, UserProfile to, string text, string name = "Yan Other")
         {
             return JsonConvert.SerializeObject(new IncommingObject
             {
                 Module = "chat",
-                Chat = new ChatTrans { ChatMessage = text, From = from, To = to.FK_UserId, FromUser = "Yan Other", FromUserId = from, FromUserName = "Yan Other", ToUserId = to.FK_UserId, ToUserName = to.FirstName + " " + to.LastName }
+                Chat = new ChatTrans { ChatMessage = text, From = from, To = to.FK_UserId, FromUser = name, FromUserId = from, FromUserName = name, ToUserId = to.FK_UserId, ToUserName = to.FirstName + " " + to.LastName }
             });
         }
 
@@ -42,18 +42,19 @@ namespace DORVAREN.Tests
             DeviceStandIn.DeliverPush(new RemoteMessage("Yan", ChatJson("77", me, "Still free?")));
             DeviceStandIn.DeliverPush(new RemoteMessage("Yan", ChatJson("77", me, "Hello?")));
             DeviceStandIn.DeliverPush(new RemoteMessage(null, null, new System.Collections.Generic.Dictionary<string, string> { ["k"] = "v" }));
+            DeviceStandIn.DeliverPush(new RemoteMessage("Bruno", ChatJson("78", me, "Mine too?", "Bruno Buyer")));
 
             Assert.Single(phone.Db.SelectAll<ChatUser>(), u => u.FK_User == "77");
-            Assert.Equal(new[] { "Still free?", "Hello?" }, phone.Db.SelectAll<ChatMaster>().Where(m => m.IsInComming && !m.IsRead).Select(m => m.ChatMessage));
+            Assert.Equal(new[] { "Still free?", "Hello?", "Mine too?" }, phone.Db.SelectAll<ChatMaster>().Where(m => m.IsInComming && !m.IsRead).Select(m => m.ChatMessage));
             var posted = DeviceStandIn.NotificationLog.Skip(before).ToList();
-            Assert.Equal(2, posted.Count);
+            Assert.Equal(3, posted.Count);
             Assert.Equal("Yan Other", posted[1].Notification.Title);
             Assert.Equal("Hello?", posted[1].Notification.Text);
 
-            DeviceStandIn.TapNotification(posted[0].Id);
+            DeviceStandIn.TapNotification(posted[2].Id);
             var chat = (ChatViewModel)phone.ShownAs<Chat>().BindingContext;
-            Assert.Equal("Yan Other", chat.SellerName);
-            Assert.Equal("77", TempData.ChatCurrentUser);
+            Assert.Equal("Bruno Buyer", chat.SellerName);
+            Assert.Equal("78", TempData.ChatCurrentUser);
         }
 
         [Fact]
@@ -101,6 +102,40 @@ namespace DORVAREN.Tests
 
             Assert.IsType<YourForegroundService>(Assert.Single(DeviceStandIn.RunningServices));
             Assert.Contains(DeviceStandIn.Notifications, n => n.IsForeground && n.Id == 10012);
+        }
+
+        [Fact]
+        public async Task AChatAfterBootIsStoredAndNotifiedBeforeTheAppIsOpened()
+        {
+            Phone phone = Phone.New().Launch();
+            UserProfile me = await phone.Register("Bea");
+            UserProfile other = await Server.User("Cal");
+            var connection = new HubConnection(Server.Root);
+            IHubProxy hub = connection.CreateHubProxy("ChatHub");
+            var heard = new TaskCompletionSource<bool>();
+            hub.On<string, string>("broadcastMessage", (user, message) => heard.TrySetResult(true));
+            await connection.Start();
+            // The phone restarts: the app's process, and Forms.Init with it, is gone.
+            DeviceStandIn.Reset();
+            typeof(Xamarin.Forms.Forms).GetProperty("IsInitialized").SetValue(null, false);
+            Xamarin.Forms.Device.PlatformServices = null;
+
+            DeviceStandIn.SendBootCompleted();
+            ((YourForegroundService)Assert.Single(DeviceStandIn.RunningServices)).ServiceMessage(ChatJson(me.FK_UserId, other, "Back online"));
+            Assert.Same(heard.Task, await Task.WhenAny(heard.Task, Task.Delay(15000)));
+            // The user opens the app once the service has handed the chat on (one UI thread on a phone).
+            var told = new TaskCompletionSource<bool>();
+            Xamarin.Forms.MessagingCenter.Subscribe<object, IncommingObject>(this, "ChatMaster", (sender, chat) => told.TrySetResult(true));
+            await hub.Invoke("SendMessage", other.FK_UserId, ChatJson(other.FK_UserId, me, "Still there?", "Cal Other"));
+
+            Assert.Same(told.Task, await Task.WhenAny(told.Task, Task.Delay(15000)));
+            Assert.Contains(DeviceStandIn.Notifications, n => n.Notification.Title == "Cal Other" && n.Notification.Text == "Still there?");
+            phone.Launch();
+            await Phone.Until(() => TempData.IsPhotoBind, "the contact photos, read on a thread of their own here");
+            phone.Tab<MasterChatList>().SendAppearing();
+            var list = (DORVAREN.ViewModels.Modules.VM_MasterChat.MasterChatListViewModel)phone.Tab<MasterChatList>().BindingContext;
+            Assert.Equal("1 New Message", Assert.Single(list.LstUserChat).PendingSeen);
+            connection.Stop();
         }
 
         [Fact]

@@ -104,9 +104,11 @@ namespace DORVAREN.Tests
             Assert.Equal("1 New Message", list.LstUserChat[0].PendingSeen);
             Assert.Equal("Sam Other", list.LstUserChat[0].ToUserName);
             Assert.Single(phone.Db.SelectAll<ChatUser>());
-            list.searchLst = "nobody";
+            list.searchLst = "Rae";
             Assert.Empty(list.LstUserChat);
             list.searchLst = "";
+            Assert.Single(list.LstUserChat);
+            list.searchLst = "sam";
             Assert.Single(list.LstUserChat);
 
             list.UserChatSelect = list.LstUserChat[0];
@@ -156,7 +158,7 @@ namespace DORVAREN.Tests
             DeviceStandIn.Reset();
             phone.Launch();
 
-            await Phone.Until(() => phone.Db.SelectAll<ChatUser>().Single().FromPhoto != null, "the contact's photo");
+            await Phone.Until(() => TempData.IsPhotoBind, "the contact's photo and the list read again");
             Assert.Equal(photo, phone.Db.SelectAll<ChatUser>().Single().FromPhoto);
             var list = (MasterChatListViewModel)phone.Tab<MasterChatList>().BindingContext;
             Assert.Equal(photo, Assert.Single(list.LstUserChat).FromAPhoto);

@@ -24,8 +24,11 @@ namespace Xamarin.Forms
         static readonly object alertSubscriber = new object();
         static bool subscribed;
 
+        public static bool IsInitialized { get; private set; }
+
         public static void Init(AndroidContext activity, AndroidBundle bundle)
         {
+            IsInitialized = true;
             Device.PlatformServices = new Platform.Android.StandInPlatformServices();
             Device.Info = new Platform.Android.StandInDeviceInfo();
             Device.SetIdiom(TargetIdiom.Phone);

@@ -202,7 +202,7 @@ namespace DORVAREN.ViewModels.Modules.VM_MasterChat
         {
             if (searchLst != "")
             {
-                LstUserChat = new ObservableCollection<ChatMessage>(LstUserChat.Where(s => s.FromCaption.ToLower().Contains(searchLst.ToLower())).ToList());
+                LstUserChat = new ObservableCollection<ChatMessage>(LstUserChat.Where(s => s.ToUserName.ToLower().Contains(searchLst.ToLower())).ToList());
             }
             else
             {
