@@ -4,7 +4,6 @@ using DORVAREN.LorrimexRepository;
 using DORVAREN.Models.Modules;
 using DORVAREN.Services;
 using DORVAREN.Temp;
-using DORVAREN.ViewModels.Modules.VM_UserProducts;
 using DORVAREN.Views;
 using System;
 using System.Collections.Generic;
