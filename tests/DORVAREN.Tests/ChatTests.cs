@@ -106,9 +106,9 @@ namespace DORVAREN.Tests
             Assert.Single(phone.Db.SelectAll<ChatUser>());
             list.searchLst = "Rae";
             Assert.Empty(list.LstUserChat);
-            list.searchLst = "";
-            Assert.Single(list.LstUserChat);
             list.searchLst = "sam";
+            Assert.Single(list.LstUserChat);
+            list.searchLst = "";
             Assert.Single(list.LstUserChat);
 
             list.UserChatSelect = list.LstUserChat[0];

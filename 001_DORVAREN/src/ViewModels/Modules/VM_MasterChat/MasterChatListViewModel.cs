@@ -202,6 +202,7 @@ namespace DORVAREN.ViewModels.Modules.VM_MasterChat
         {
             if (searchLst != "")
             {
+                GetContacts();
                 LstUserChat = new ObservableCollection<ChatMessage>(LstUserChat.Where(s => s.ToUserName.ToLower().Contains(searchLst.ToLower())).ToList());
             }
             else
