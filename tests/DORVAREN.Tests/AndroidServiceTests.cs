@@ -89,7 +89,7 @@ namespace DORVAREN.Tests
             string renewed = DeviceStandIn.IssueToken();
             Assert.NotEqual(token, renewed);
             await Phone.Until(() => phone.Profile.NotifToken == renewed, "OnNewToken to keep the token");
-            await Phone.Until(() => Server.Post<ChatTrans>("GetNotiTokens", new ChatTrans { To = user.FK_UserId }).Result.NotifToken == renewed, "the server to get it");
+            await Phone.Until(async () => (await Server.Post<ChatTrans>("GetNotiTokens", new ChatTrans { To = user.FK_UserId })).NotifToken == renewed, "the server to get it");
         }
 
         [Fact]

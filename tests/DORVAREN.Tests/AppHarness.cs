@@ -19,7 +19,7 @@ using SkiaSharp;
 using Xamarin.Forms;
 using Xunit;
 
-[assembly: CollectionBehavior(DisableTestParallelization = true)]
+[assembly: CollectionBehavior(CollectionBehavior.CollectionPerAssembly, MaxParallelThreads = 1)]
 
 namespace DORVAREN.Tests
 {
@@ -172,9 +172,11 @@ namespace DORVAREN.Tests
 
         public UserProfile Profile => Db.SelectAll<UserProfile>().FirstOrDefault();
 
-        public static async Task Until(Func<bool> done, string what, int ms = 15000)
+        public static Task Until(Func<bool> done, string what, int ms = 15000) => Until(() => Task.FromResult(done()), what, ms);
+
+        public static async Task Until(Func<Task<bool>> done, string what, int ms = 15000)
         {
-            for (int waited = 0; !done(); waited += 25)
+            for (int waited = 0; !await done(); waited += 25)
             {
                 if (waited > ms)
                     throw new TimeoutException("Still waiting for: " + what);

@@ -29,7 +29,7 @@ namespace Xamarin.Forms
         public static void Init(AndroidContext activity, AndroidBundle bundle)
         {
             IsInitialized = true;
-            Device.PlatformServices = new Platform.Android.StandInPlatformServices();
+            Device.PlatformServices = new Platform.Android.StandInPlatformServices(SynchronizationContext.Current);
             Device.Info = new Platform.Android.StandInDeviceInfo();
             Device.SetIdiom(TargetIdiom.Phone);
             DependencyService.Register<ISystemResourcesProvider, Platform.Android.StandInSystemResources>();
@@ -213,14 +213,26 @@ namespace Xamarin.Forms.Platform.Android
         static readonly HttpClient http = new HttpClient();
         static readonly System.Collections.Generic.HashSet<Timer> timers = new System.Collections.Generic.HashSet<Timer>();
 
-        public bool IsInvokeRequired => false;
+        readonly SynchronizationContext mainContext;
+        readonly Thread mainThread = Thread.CurrentThread;
+
+        /// <summary>The thread that calls Forms.Init, with its context, is the main thread, as on a phone.</summary>
+        public StandInPlatformServices(SynchronizationContext mainContext) => this.mainContext = mainContext;
+
+        public bool IsInvokeRequired => mainContext != null && Thread.CurrentThread != mainThread;
 
         public string RuntimePlatform => Device.Android;
 
         public OSAppTheme RequestedTheme => OSAppTheme.Light;
 
-        /// <summary>There is no UI thread to post to: the action runs now, on the calling thread.</summary>
-        public void BeginInvokeOnMainThread(Action action) => action();
+        /// <summary>Posts the action to the main thread; with none to post to (a plain start), it runs now, on the calling thread.</summary>
+        public void BeginInvokeOnMainThread(Action action)
+        {
+            if (mainContext == null)
+                action();
+            else
+                mainContext.Post(_ => action(), null);
+        }
 
         public Ticker CreateTicker() => new StandInTicker();
 
