@@ -28,9 +28,13 @@ namespace DORVAREN.Droid
                     {
                         // Start the service
                         Intent serviceIntent = new Intent(context, typeof(YourForegroundService));
-                        // Any failure to start the service is swallowed, so a boot broadcast never
-                        // crashes the receiver.
-                        context.StartService(serviceIntent);
+                        // From Android 8 the app is in the background here, so the service is started
+                        // as a foreground service. Any failure is swallowed, so a boot broadcast
+                        // never crashes the receiver.
+                        if ((int)Android.OS.Build.VERSION.SdkInt >= 26)
+                            context.StartForegroundService(serviceIntent);
+                        else
+                            context.StartService(serviceIntent);
                     }
                     catch (Exception e)
                     {

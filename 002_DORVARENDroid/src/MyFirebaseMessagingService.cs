@@ -197,7 +197,8 @@ namespace DORVAREN.Droid
                 }
                 catch (Exception EX_01)
                 {
-
+                    // A failing pass (no tables before the app's first start) waits as well.
+                    await Task.Delay(10000);
                 }
             }
         }

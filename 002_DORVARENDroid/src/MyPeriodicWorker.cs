@@ -19,11 +19,11 @@ namespace DORVAREN.Droid
         private const int ALARM_INTERVAL_MINUTES = 15;
 
         /// <summary>
-        /// Static so one connection is shared across worker instances and checked before
-        /// reconnecting.
+        /// Static so one connection, and its proxy, is shared across worker instances and checked
+        /// before reconnecting.
         /// </summary>
         public static HubConnection hubConnection;
-        private IHubProxy chatHubProxy;
+        private static IHubProxy chatHubProxy;
         private static YourForegroundService _instance;
         string FK_User = "NA";
 

@@ -60,6 +60,10 @@ namespace DORVAREN.Tests
         [Fact]
         public async Task TheIssuedTokenReachesTheProfileAndTheServer()
         {
+            // A token issued before the app's first start finds no tables: the service waits to try again.
+            Environment.SetEnvironmentVariable("XDG_DATA_HOME", Server.Folder());
+            Task early = Task.Run(() => new MyFirebaseMessagingService().OnNewToken("early-token"));
+            Assert.Same(early, await Task.WhenAny(early, Task.Delay(5000)));
             UserProfile user = await Server.User("Zed");
             await Server.Post("UpdateNotifToken", new SP_PublishAds { FK_User = user.FK_UserId, NotifToken = "old-token" });
             Phone phone = Phone.New().Launch();
@@ -145,12 +149,17 @@ namespace DORVAREN.Tests
             var connection = new HubConnection(Server.Root);
             IHubProxy hub = connection.CreateHubProxy("ChatHub");
             var heard = new TaskCompletionSource<string>();
-            hub.On<string, string>("broadcastMessage", (user, message) => heard.TrySetResult(user));
+            int sent = 0;
+            hub.On<string, string>("broadcastMessage", (user, message) => { System.Threading.Interlocked.Increment(ref sent); heard.TrySetResult(user); });
             await connection.Start();
 
             Assert.Equal("Success", DeviceStandIn.RunWorker<MyPeriodicWorker>().ToString());
 
             Assert.Same(heard.Task, await Task.WhenAny(heard.Task, Task.Delay(15000)));
+            // A later run finds the connection up and sends through it as well: two sends every 3 s.
+            int before = sent;
+            Assert.Equal("Success", DeviceStandIn.RunWorker<MyPeriodicWorker>().ToString());
+            await Phone.Until(() => sent - before >= 4, "both runs to send twice", 8500);
             connection.Stop();
         }
 

@@ -17,8 +17,14 @@ namespace Android.Content
         /// <summary>ActivityManager for ActivityService, NotificationManager for NotificationService, else null.</summary>
         public virtual Java.Lang.Object GetSystemService(string name) => DeviceStandIn.GetSystemService(name);
 
-        /// <summary>Creates the service named by the intent once (OnCreate), then runs its OnStartCommand.</summary>
+        /// <summary>
+        /// Creates the service named by the intent once (OnCreate), then runs its OnStartCommand. From
+        /// API 26 it throws while the app is in the background (no activity, no foreground service).
+        /// </summary>
         public virtual ComponentName StartService(Intent service) => DeviceStandIn.StartService(service);
+
+        /// <summary>As StartService, also from the background; the service is to call StartForeground.</summary>
+        public virtual ComponentName StartForegroundService(Intent service) => DeviceStandIn.StartService(service, true);
 
         /// <summary>Delivers the intent at once to every matching [BroadcastReceiver] of the app.</summary>
         public virtual void SendBroadcast(Intent intent) => DeviceStandIn.SendBroadcast(intent);

@@ -281,12 +281,19 @@ namespace Android.App
             }
         }
 
-        internal static ComponentName StartService(Intent intent)
+        internal static ComponentName StartService(Intent intent, bool foreground = false)
         {
             Type type = intent?.ComponentType;
             if (type == null || type.IsAbstract || !typeof(Service).IsAssignableFrom(type))
             {
                 return null;
+            }
+            lock (gate)
+            {
+                if (!foreground && (int)OS.Build.VERSION.SdkInt >= 26 && phone.Activities.Count == 0 && phone.ForegroundIds.Count == 0)
+                {
+                    throw new InvalidOperationException("Not allowed to start service " + ClassNameOf(type) + ": app is in background");
+                }
             }
             Service service;
             bool created = false;
