@@ -162,9 +162,9 @@ namespace DORVAREN
 
                 try
                 {
-                    // The token is sent only when it differs from the stored one. UpdateToken is
-                    // not awaited, so the screen is chosen before the post finishes.
-                    if (profile != null && profile.NotifToken != token)
+                    // The token is sent only when one was read and it differs from the stored one.
+                    // UpdateToken is not awaited, so the screen is chosen before the post finishes.
+                    if (profile != null && token != "" && profile.NotifToken != token)
                     {
                         profile.NotifToken = token;
                         UpdateToken(profile);

@@ -93,6 +93,7 @@ namespace DORVAREN.Tests
             Assert.Equal(me.FK_UserId, sent.User);
             Assert.Equal(other.User.FK_UserId, sent.Message.Chat.To);
             Assert.Equal("Rae Tester", sent.Message.Chat.FromUserName);
+            ChatViewModel left = chat;
             chat.IC_Back.Execute(null);
             await phone.Navigation.PopToRootAsync();
 
@@ -120,11 +121,21 @@ namespace DORVAREN.Tests
             await Phone.Until(() => chat.Messages.Count == 3, "the bubble in the open conversation");
             Assert.True(chat.Messages[2].IsIncoming);
             Assert.Equal("Come by at six", chat.Messages[2].Text);
+            Assert.Single(left.Messages);
 
             chat.TxtMsg = "See you then";
             chat.IC_SendMsg.Execute(null);
             await Phone.Until(() => other.Received.Any(r => r.Message.Chat.ChatMessage == "See you then"), "the answer to get back");
             Assert.Equal("Rae Tester", other.Received.Single(r => r.Message.Chat.ChatMessage == "See you then").Message.Chat.FromUser);
+
+            // The chat page's own conversation list opens the conversation with its partner.
+            var chats = new Chat();
+            await phone.Navigation.PushAsync(chats);
+            ((ChatViewModel)chats.BindingContext).UserChatSelect = list.LstUserChat[0];
+            chat = (ChatViewModel)phone.ShownAs<Chat>().BindingContext;
+            Assert.Equal("Sam Other", chat.SellerName);
+            Assert.Equal(4, chat.Messages.Count);
+            Assert.Equal(other.User.FK_UserId, TempData.ChatCurrentUser);
         }
 
         [Fact]
@@ -161,6 +172,7 @@ namespace DORVAREN.Tests
             await Phone.Until(() => TempData.IsPhotoBind, "the contact's photo and the list read again");
             Assert.Equal(photo, phone.Db.SelectAll<ChatUser>().Single().FromPhoto);
             var list = (MasterChatListViewModel)phone.Tab<MasterChatList>().BindingContext;
+            Assert.False(list.Loader);
             Assert.Equal(photo, Assert.Single(list.LstUserChat).FromAPhoto);
         }
 

@@ -41,6 +41,14 @@ namespace DORVAREN.Tests
             Assert.Equal(Server.Root + "/Content/img/Uploads/", vm.LstProducts[0].AdsThumbnailSrc.Substring(0, vm.LstProducts[0].AdsThumbnailSrc.LastIndexOf('/') + 1));
             Assert.Equal("Electronics", vm.MyDataSourceCateg[1].CategoryName);
 
+            // Scrolling down loads the next page once the last ad is in view, not before.
+            var list = phone.Tab<Products>().FindByName<CollectionView>("ProdCollec");
+            list.SendScrolled(new ItemsViewScrolledEventArgs { VerticalDelta = 40, VerticalOffset = 40, LastVisibleItemIndex = 3 });
+            await Task.Delay(300);
+            Assert.Equal(10, vm.LstProducts.Count);
+            list.SendScrolled(new ItemsViewScrolledEventArgs { VerticalDelta = 40, VerticalOffset = 900, LastVisibleItemIndex = 9 });
+            await Phone.Until(() => vm.LstProducts.Count > 10, "the next page at the end of the list");
+
             while (vm.rowTo < vm.TotalAdsCount)
             {
                 int before = vm.LstProducts.Count;

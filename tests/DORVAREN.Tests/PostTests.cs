@@ -60,7 +60,10 @@ namespace DORVAREN.Tests
             ((UserProductsViewModel)phone.Tab<Products>().BindingContext).ShowPostView.Execute(null);
             var page = phone.ShownAs<AddPost>();
             var form = (AddPostViewModel)page.BindingContext;
-            Assert.Equal(form.Countries.FindIndex(c => c.CountryName == "France"), Phone.Find<Picker>(page, p => p.Title == "Currency").SelectedIndex);
+            Picker currency = Phone.Find<Picker>(page, p => p.Title == "Currency");
+            Assert.Equal(form.Countries.FindIndex(c => c.CountryName == "France"), currency.SelectedIndex);
+            Assert.Contains("Marshall Islands (USD)", currency.Items);
+            Assert.Contains("Solomon Islands (SBD)", currency.Items);
 
             form.AdsTitle = "No photo";
             form.IC_Publish.Execute(null);
@@ -119,7 +122,10 @@ namespace DORVAREN.Tests
             await Phone.Until(() => phone.Shown is Products, "the form to close");
             Assert.Equal("Blue sofa", Assert.Single(await AdsOf(user)).AdsTitle);
             ads.RefreshCommand.Execute(null);
+            ads.RefreshCommand.Execute(null);
             await Phone.Until(() => ads.LstProducts.Count == 1 && ads.LstProducts[0].AdsTitle == "Blue sofa", "my changed ad");
+            await Task.Delay(500);
+            Assert.Single(ads.LstProducts);
 
             ads.IC_editPost.Execute(ads.LstProducts[0]);
             page = phone.ShownAs<AddPost>();

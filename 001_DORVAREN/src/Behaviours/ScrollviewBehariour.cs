@@ -43,9 +43,9 @@ namespace DORVAREN.Behaviours
             var verticalOffset = e.VerticalOffset;
             var listHight = listView.Height;
 
-            // Fires on every scroll event with a positive vertical delta, that is, while moving
-            // downward, so the command can run many times in one scroll.
-            if(verticalDelta > 0 && verticalDelta + verticalOffset >= verticalOffset - listHight + 1)
+            // Fires while moving downward once the last item is in view, that is, at the end of
+            // the list.
+            if(verticalDelta > 0 && e.LastVisibleItemIndex >= ((System.Collections.ICollection)listView.ItemsSource).Count - 1)
             {
                 // Only a UserProductsViewModel context triggers the command; any other or null
                 // context is ignored. The command gets a null parameter.

@@ -31,13 +31,13 @@ namespace DORVAREN.Views
                     {
                         TempData.AddToList(Index);
                     }
-                    // Each slot's stream is handed straight to the image, and any earlier value in
-                    // the slot is replaced.
+                    // Each slot's photo is handed to the image as a new stream on every load, and any
+                    // earlier value in the slot is replaced.
                     if (TempData.lorrimexCam != null)
                     {
                         FFImageLoading.Forms.CachedImage image1 = FindByName("ImProd" + PosParam) as FFImageLoading.Forms.CachedImage;
-                        MemoryStream Gui = new MemoryStream(TempData.lorrimexCam[Index].CamArrThumb);
-                        image1.Source = ImageSource.FromStream(() => Gui);
+                        byte[] Gui = TempData.lorrimexCam[Index].CamArrThumb;
+                        image1.Source = ImageSource.FromStream(() => new MemoryStream(Gui));
                     }
                 }
                 vm.Chooser = false;

@@ -77,7 +77,7 @@ namespace DORVAREN.Views
                         // AddPost starts empty. lorrimexCam is cleared and then set to null, so any
                         // later reader must expect null rather than an empty list.
                         TempData.HasPost = false;
-                        TempData.lorrimexCam.Clear();
+                        TempData.lorrimexCam?.Clear();
                         TempData.lorrimexCam = null;
                         TempData.ProfileImageArray = null;
                         TempData.CamCount = 0;
@@ -156,9 +156,10 @@ namespace DORVAREN.Views
                             cBArrayThumb = b.ToArray();
 
                         }
-                        // Drops the reference to the raw capture bytes so only the two compressed
-                        // copies remain referenced.
+                        // Drops the reference to the raw capture bytes and frees the decoded
+                        // bitmap, so only the two compressed copies remain.
                         array = null;
+                        selectedImage.Recycle();
                         TempData.ProfileImageArray = cBArray;
                         TempData.ProfileImageArrayThumb = cBArrayThumb;
                         TempData.HasPost = true;

@@ -143,6 +143,7 @@ namespace DORVAREN.Views
                             {
                                 Page page = nav.NavigationStack[i];
                                 TempData.GlobalNavigation.RemovePage(page);
+                                i--;
                             }
                         }
                     }
@@ -188,8 +189,8 @@ namespace DORVAREN.Views
                 {
                     if (DORVAREN.Temp.TempData.UserDisplayProfileImageArray.Length > 0)
                     {
-                        var stream1 = new MemoryStream(DORVAREN.Temp.TempData.UserDisplayProfileImageArray);
-                        ImgUser.Source = ImageSource.FromStream(() => stream1);
+                        var photo = DORVAREN.Temp.TempData.UserDisplayProfileImageArray;
+                        ImgUser.Source = ImageSource.FromStream(() => new MemoryStream(photo));
                     }
                 }
             }
@@ -201,6 +202,8 @@ namespace DORVAREN.Views
         {
             // Only the first stored UserProfile row is shown.
             UserProfile user = ld.SelectAll<UserProfile>().FirstOrDefault();
+            if (user == null)
+                return;
             Fname = user.FirstName;
             Lname = user.LastName;
             Eml = user.Username;

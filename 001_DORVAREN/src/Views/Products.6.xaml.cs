@@ -122,10 +122,9 @@ namespace DORVAREN.Views
                     BackgroundColor = accent,
                     Padding = new Thickness(10, 0, 10, 0)
                 };
-                // With AbsoluteLayoutFlags.All every bounds value is proportional, so a width of
-                // 100 and height of 15 are read as 100 and 15 times the area's size rather than
-                // units; y = 1 pins it to the bottom edge.
-                AbsoluteLayout.SetLayoutFlags(bottomBadge, AbsoluteLayoutFlags.All);
+                // Only the position is proportional, so y = 1 pins it to the bottom edge and the
+                // size stays 100 by 15 units.
+                AbsoluteLayout.SetLayoutFlags(bottomBadge, AbsoluteLayoutFlags.PositionProportional);
                 // This badge has no content and no visibility binding, so only its accent
                 // background shows.
                 AbsoluteLayout.SetLayoutBounds(bottomBadge, new Rectangle(0, 1, 100, 15));

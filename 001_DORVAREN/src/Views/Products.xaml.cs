@@ -214,6 +214,7 @@ namespace DORVAREN.Views
                 // earlier post state unchanged because the catch does nothing.
                 TempData.HasPost = true;
                 bytes = null;
+                bit.Recycle();
                 CheckPost();
             }
             catch (System.Exception ex)

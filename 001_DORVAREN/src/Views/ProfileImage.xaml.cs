@@ -34,10 +34,9 @@ namespace DORVAREN.Views
             {
                 if (TempData.ProfileImageArray.Length > 0)
                 {
-                    // The lambda returns the same stream each time, so the source reads from
-                    // whatever position the stream was left at.
-                    Stream stream = new MemoryStream(TempData.ProfileImageArray);
-                    companyImage.Source = ImageSource.FromStream(() => stream);
+                    // The lambda makes a new stream each time, so every load reads the whole photo.
+                    byte[] bytes = TempData.ProfileImageArray;
+                    companyImage.Source = ImageSource.FromStream(() => new MemoryStream(bytes));
                     btnNext.IsVisible = true;
                 }
             }
@@ -58,8 +57,8 @@ namespace DORVAREN.Views
             {
                 if (TempData.UserDisplayProfileImageArray.Length > 0)
                 {
-                    Stream stream = new MemoryStream(TempData.UserDisplayProfileImageArray);
-                    companyImage.Source = ImageSource.FromStream(() => stream);
+                    byte[] bytes = TempData.UserDisplayProfileImageArray;
+                    companyImage.Source = ImageSource.FromStream(() => new MemoryStream(bytes));
                     btnNext.IsVisible = true;
                 }
             }
@@ -80,8 +79,8 @@ namespace DORVAREN.Views
             {
                 if (TempData.ProfileImageArray.Length > 0)
                 {
-                    Stream stream = new MemoryStream(TempData.ProfileImageArray);
-                    companyImage.Source = ImageSource.FromStream(() => stream);
+                    byte[] bytes = TempData.ProfileImageArray;
+                    companyImage.Source = ImageSource.FromStream(() => new MemoryStream(bytes));
                     btnNext.IsVisible = true;
                 }
             }
@@ -99,8 +98,8 @@ namespace DORVAREN.Views
             {
                 if (TempData.ProfileImageArray.Length > 0)
                 {
-                    Stream stream = new MemoryStream(TempData.ProfileImageArray);
-                    companyImage.Source = ImageSource.FromStream(() => stream);
+                    byte[] bytes = TempData.ProfileImageArray;
+                    companyImage.Source = ImageSource.FromStream(() => new MemoryStream(bytes));
                     btnNext.IsVisible = true;
                 }
             }
@@ -146,8 +145,8 @@ namespace DORVAREN.Views
                     }
                     // The drawer image is refreshed from the bytes before they are cleared, so
                     // this must come before the array is set to null.
-                    Stream stream = new MemoryStream(TempData.ProfileImageArray);
-                    TempData._ProfileImageDrawer.Source = ImageSource.FromStream(() => stream);
+                    byte[] bytes = TempData.ProfileImageArray;
+                    TempData._ProfileImageDrawer.Source = ImageSource.FromStream(() => new MemoryStream(bytes));
                     // Clearing the array keeps OnAppearing and the default constructor from
                     // showing this photo again as a pending selection.
                     TempData.ProfileImageArray = null;

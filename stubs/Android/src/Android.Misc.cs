@@ -43,6 +43,9 @@ namespace Android.Graphics
                 return true;
             }
         }
+
+        /// <summary>Frees the pixels at once; the bitmap can't be drawn or encoded after it.</summary>
+        public void Recycle() => pixels.Dispose();
     }
 
     public static class BitmapFactory

@@ -158,6 +158,9 @@ namespace DORVAREN.ViewModels.Modules.VM_AdsListings
                 {
                     var content = string.Empty;
                     var ObjectData = JsonConvert.DeserializeObject<List<SP_PublishAds>>(await response.Content.ReadAsStringAsync());
+                    // Cleared again right before filling, so a load that overlapped another (a
+                    // refresh during a refresh) does not add its ads twice.
+                    ControlObj.Clear();
                     foreach(var OB in ObjectData)
                     {
                         // ApiContent is prefixed as-is with no separator added, so it must end

@@ -130,7 +130,7 @@ namespace DORVAREN.ViewModels.Modules.VM_Categories
                 {
                     IsChatUserView = "True";
                     reCData = DataStorage.CurrentData;
-                    // Incoming message payloads reach this page through this event.
+                    // Incoming message payloads reach this page through this event, until GoBack.
                     DataStorage.DataChanged += OnDataChanged;
 
                     MasterObj = OC;
@@ -151,8 +151,8 @@ namespace DORVAREN.ViewModels.Modules.VM_Categories
                         {
                             // Kept so SendMsg can store the photo on a new ChatUser row.
                             FK_User_Thumbnail = OC.UserThumbnail;
-                            var stream1 = new System.IO.MemoryStream(OC.UserThumbnail);
-                            SellerPhoto = ImageSource.FromStream(() => stream1);
+                            var photo = OC.UserThumbnail;
+                            SellerPhoto = ImageSource.FromStream(() => new System.IO.MemoryStream(photo));
                         }
                         catch (Exception ex) { }
                     }
@@ -173,6 +173,7 @@ namespace DORVAREN.ViewModels.Modules.VM_Categories
                 else
                 {
                     IsChatMasterView = "True";
+                    _Navigation = navigation;
                 }
             }
             catch (Exception ex) { }
@@ -205,7 +206,7 @@ namespace DORVAREN.ViewModels.Modules.VM_Categories
         }
 
         /// <summary>
-        /// Only the user id, caption and photo are handed to the new page.
+        /// The user id, caption, photo and both sides of the conversation are handed to the new page.
         /// </summary>
         private async void ViewChat(ChatMessage selectedMonkey)
         {
@@ -213,6 +214,10 @@ namespace DORVAREN.ViewModels.Modules.VM_Categories
             obj.FK_User = selectedMonkey.UserId;
             obj.UserName = selectedMonkey.FromCaption;
             obj.UserThumbnail = selectedMonkey.FromAPhoto;
+            obj.ToUserId = selectedMonkey.ToUserId;
+            obj.ToUserName = selectedMonkey.ToUserName;
+            obj.FromUserId = selectedMonkey.FromUserId;
+            obj.FromUserName = selectedMonkey.FromUserName;
             await _Navigation.PushAsync(new Chat(obj));
 
         }
@@ -343,9 +348,8 @@ namespace DORVAREN.ViewModels.Modules.VM_Categories
         {
             try
             {
-                // Only the exact empty string stops here. Null text throws at Trim and ends in the
-                // catch with nothing stored or sent.
-                if (TxtMsg == "")
+                // Null, empty or blank text stops here, with nothing shown, stored or sent.
+                if (string.IsNullOrWhiteSpace(TxtMsg))
                     return;
                    
 
@@ -528,11 +532,13 @@ namespace DORVAREN.ViewModels.Modules.VM_Categories
         {
             try
             {
-                // Flags and the current chat user are reset before leaving, so the master view
-                // shows again and incoming messages are no longer tied to this partner.
+                // Flags and the current chat user are reset and the page stops taking incoming
+                // payloads before leaving, so the master view shows again and incoming messages
+                // are no longer tied to this partner.
                 IsChatMasterView = "True";
                 IsChatUserView = "False";
                 TempData.ChatCurrentUser = null;
+                DataStorage.DataChanged -= OnDataChanged;
                 await _Navigation.PopAsync();
             }
             catch (Exception ex)

@@ -135,7 +135,7 @@ namespace DORVAREN.ViewModels.Modules.VM_MasterChat
             {
                 try
                 {
-                    _ContactLis.Add(item.FK_User);
+                    if (!_ContactLis.Contains(item.FK_User)) _ContactLis.Add(item.FK_User);
                     int UnreadMessageCount = ILR.SelectAll<ChatMaster>().Where(s => s.From == item.ToUserId).Where(s => !s.IsRead && s.IsInComming == true).Count();
                     var Lastmessage = ILR.SelectAll<ChatMaster>().Where(s => s.From == item.ToUserId).LastOrDefault();
                     var pendingMsg = (UnreadMessageCount == 1) ? UnreadMessageCount.ToString() + " New Message" : (UnreadMessageCount > 1) ? UnreadMessageCount.ToString() + " New Messages" : "";
@@ -196,6 +196,7 @@ namespace DORVAREN.ViewModels.Modules.VM_MasterChat
                 catch (Exception)
                 {
                 }
+                Loader = false;
             }
         }
         private async void SearchContact()
