@@ -40,8 +40,6 @@ namespace DORVAREN.Behaviours
             var listView = (CollectionView)sender;
 
             var verticalDelta = e.VerticalDelta;
-            var verticalOffset = e.VerticalOffset;
-            var listHight = listView.Height;
 
             // Fires while moving downward once the last item is in view, that is, at the end of
             // the list.
