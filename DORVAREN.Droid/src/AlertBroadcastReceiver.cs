@@ -20,9 +20,7 @@ namespace DORVAREN.Droid
             {
                 // The service is started only when no running service with the expected class name
                 // is found, so repeated broadcasts do not start it twice.
-                bool serviceRunning = IsMyServiceRunning(context);
-
-                if(serviceRunning == false)
+                if (!IsMyServiceRunning(context))
                 {
                     try
                     {
@@ -31,7 +29,7 @@ namespace DORVAREN.Droid
                         // From Android 8 the app is in the background here, so the service is started
                         // as a foreground service. Any failure is swallowed, so a boot broadcast
                         // never crashes the receiver.
-                        if ((int)Android.OS.Build.VERSION.SdkInt >= 26)
+                        if (Android.OS.Build.VERSION.SdkInt >= Android.OS.BuildVersionCodes.O)
                             context.StartForegroundService(serviceIntent);
                         else
                             context.StartService(serviceIntent);

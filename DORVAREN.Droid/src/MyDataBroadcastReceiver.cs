@@ -26,47 +26,47 @@ namespace DORVAREN.Droid
                 {
                     // The extra is JSON; a missing or malformed payload throws and the whole
                     // message is dropped by the catch below.
-                    IncommingObject Prmm = JsonConvert.DeserializeObject<IncommingObject>(data);
+                    IncommingObject chat = JsonConvert.DeserializeObject<IncommingObject>(data);
 
-                    ILorrimexRepository ILR = new LorrimexDatabase();
+                    ILorrimexRepository db = new LorrimexDatabase();
                     // A sender row is keyed by FK_User equal to the sender id, so each sender is
                     // inserted once and later messages reuse it.
-                    List<ChatUser> IChats = ILR.SelectAll<ChatUser>().Where(s => s.FK_User == Prmm.Chat.FromUserId).ToList();
+                    List<ChatUser> chatUsers = db.SelectAll<ChatUser>().Where(s => s.FK_User == chat.Chat.FromUserId).ToList();
 
-                    if (IChats.Count() == 0)
+                    if (chatUsers.Count() == 0)
                     {
                         // From and To fields are swapped relative to the payload, so the stored
                         // row is seen from the receiving user's side.
-                        ChatUser MyChat = new ChatUser()
+                        ChatUser chatUser = new ChatUser()
                         {
-                            FK_User = Prmm.Chat.FromUserId,
-                            FromCaption = Prmm.Chat.FromUserName,
-                            FromUserId = Prmm.Chat.ToUserId,
-                            FromUserName = Prmm.Chat.ToUserName,
-                            ToUserName = Prmm.Chat.FromUserName,
-                            ToUserId = Prmm.Chat.FromUserId
+                            FK_User = chat.Chat.FromUserId,
+                            FromCaption = chat.Chat.FromUserName,
+                            FromUserId = chat.Chat.ToUserId,
+                            FromUserName = chat.Chat.ToUserName,
+                            ToUserName = chat.Chat.FromUserName,
+                            ToUserId = chat.Chat.FromUserId
                         };
-                        ChatUser UserData = ILR.Insert<ChatUser>(MyChat);
+                        db.Insert<ChatUser>(chatUser);
                     }
                     // Each incoming message is always inserted, even when the sender row already
                     // existed.
-                    ChatMaster MyChatMaster = new ChatMaster()
+                    ChatMaster chatMaster = new ChatMaster()
                     {
-                        ChatMessage = Prmm.Chat.ChatMessage,
-                        From = Prmm.Chat.FromUserId,
-                        To = Prmm.Chat.FromUserId,
-                        ChatFor = Prmm.Chat.To,
+                        ChatMessage = chat.Chat.ChatMessage,
+                        From = chat.Chat.FromUserId,
+                        To = chat.Chat.FromUserId,
+                        ChatFor = chat.Chat.To,
                         Timestamp = DateTime.Now,
                         IsInComming = true,
-                        FromUserId = Prmm.Chat.ToUserId,
-                        FromUserName = Prmm.Chat.ToUserName,
-                        ToUserName = Prmm.Chat.FromUserName,
-                        ToUserId = Prmm.Chat.FromUserId,
+                        FromUserId = chat.Chat.ToUserId,
+                        FromUserName = chat.Chat.ToUserName,
+                        ToUserName = chat.Chat.FromUserName,
+                        ToUserId = chat.Chat.FromUserId,
                     };
 
-                    ChatMaster UserDataChat = ILR.Insert<ChatMaster>(MyChatMaster);
+                    db.Insert<ChatMaster>(chatMaster);
                 }
-                catch (System.Exception EX_01)
+                catch (System.Exception)
                 {
                 }
             }

@@ -26,7 +26,7 @@ namespace DORVAREN.Droid
         const string TAG = "MyFirebaseMsgService";
         int SERVICE_NOTIFICATION_ID = 5001;
         string CHANNEL_ID = "YourForegroundServiceChannel";
-        ILorrimexRepository ILR = new LorrimexDatabase();
+        ILorrimexRepository db = new LorrimexDatabase();
         ILUIRequest _Request = new LORRIMEXRequest();
 
         private bool IsServerUpdated = false;
@@ -42,14 +42,14 @@ namespace DORVAREN.Droid
             }
         }
 
-        private Notification BuildNotification(RemoteMessage parm)
+        private Notification BuildNotification(RemoteMessage message)
         {
             // Intent to handle notification click
             Intent intent = new Intent(MainActivity.Instance, typeof(MainActivity));
             // ClearTop with SingleTop reuses an existing MainActivity instead of stacking a new
             // one on tap.
             intent.SetFlags(ActivityFlags.ClearTop | ActivityFlags.SingleTop);
-            intent.PutExtra("DataLo", parm);
+            intent.PutExtra("DataLo", message);
             // Asked under the id this notification gets below and updated, so a tap carries this
             // message's extras.
             PendingIntent pendingIntent = PendingIntent.GetActivity(MainActivity.Instance, SERVICE_NOTIFICATION_ID + 1, intent, PendingIntentFlags.Immutable | PendingIntentFlags.UpdateCurrent);
@@ -57,14 +57,14 @@ namespace DORVAREN.Droid
 
             // The notification body must be the JSON chat object; a non-JSON body throws here
             // before anything is stored or shown.
-            IncommingObject Prmm = JsonConvert.DeserializeObject<IncommingObject>(parm.GetNotification().Body);
+            IncommingObject chat = JsonConvert.DeserializeObject<IncommingObject>(message.GetNotification().Body);
 
 
             // Build the notification
             NotificationManagerCompat notificationManager = NotificationManagerCompat.From(this);
             NotificationCompat.Builder notification = new NotificationCompat.Builder(this, CHANNEL_ID)
-                .SetContentTitle(Prmm.Chat.FromUser)
-                .SetContentText(Prmm.Chat.ChatMessage)
+                .SetContentTitle(chat.Chat.FromUser)
+                .SetContentText(chat.Chat.ChatMessage)
                 .SetSmallIcon(Resource.Drawable.favicon_pop2)
                 .SetContentIntent(pendingIntent)
                 .SetPriority(NotificationCompat.PriorityMax);  //Priority is important for (HUD)Heads-Up Notification                    
@@ -72,51 +72,51 @@ namespace DORVAREN.Droid
 
             try
             {
-                ILorrimexRepository ILR = new LorrimexDatabase();
-                List<ChatUser> IChats = ILR.SelectAll<ChatUser>().Where(s => s.FK_User == Prmm.Chat.FromUserId).ToList();
+                ILorrimexRepository db = new LorrimexDatabase();
+                List<ChatUser> chatUsers = db.SelectAll<ChatUser>().Where(s => s.FK_User == chat.Chat.FromUserId).ToList();
 
                 // The sender row is created only on the first message from that user.
-                if (IChats.Count() == 0)
+                if (chatUsers.Count() == 0)
                 {
-                    ChatUser MyChat = new ChatUser()
+                    ChatUser chatUser = new ChatUser()
                     {
-                        FK_User = Prmm.Chat.FromUserId,
-                        FromCaption = Prmm.Chat.FromUserName,
-                        FromUserId = Prmm.Chat.ToUserId,
-                        FromUserName = Prmm.Chat.ToUserName,
-                        ToUserName = Prmm.Chat.FromUserName,
-                        ToUserId = Prmm.Chat.FromUserId
+                        FK_User = chat.Chat.FromUserId,
+                        FromCaption = chat.Chat.FromUserName,
+                        FromUserId = chat.Chat.ToUserId,
+                        FromUserName = chat.Chat.ToUserName,
+                        ToUserName = chat.Chat.FromUserName,
+                        ToUserId = chat.Chat.FromUserId
                     };
-                    ChatUser UserData = ILR.Insert<ChatUser>(MyChat);
+                    db.Insert<ChatUser>(chatUser);
                 }
-                ChatMaster MyChatMaster = new ChatMaster()
+                ChatMaster chatMaster = new ChatMaster()
                 {
-                    ChatMessage = Prmm.Chat.ChatMessage,
-                    From = Prmm.Chat.FromUserId,
-                    To = Prmm.Chat.FromUserId,
-                    ChatFor = Prmm.Chat.To,
+                    ChatMessage = chat.Chat.ChatMessage,
+                    From = chat.Chat.FromUserId,
+                    To = chat.Chat.FromUserId,
+                    ChatFor = chat.Chat.To,
                     Timestamp = DateTime.Now,
                     IsInComming = true,
-                    FromUserId = Prmm.Chat.ToUserId,
-                    FromUserName = Prmm.Chat.ToUserName,
-                    ToUserName = Prmm.Chat.FromUserName,
-                    ToUserId = Prmm.Chat.FromUserId,
+                    FromUserId = chat.Chat.ToUserId,
+                    FromUserName = chat.Chat.ToUserName,
+                    ToUserName = chat.Chat.FromUserName,
+                    ToUserId = chat.Chat.FromUserId,
                     IsRead = false,
                 };
 
-                ChatMaster UserDataChat = ILR.Insert<ChatMaster>(MyChatMaster);                   
+                db.Insert<ChatMaster>(chatMaster);                   
             }
-            catch (System.Exception EX_01)
+            catch (System.Exception)
             {
             }
 
             // The large image is optional and downloaded synchronously; a failed download yields a
             // null bitmap.
-            if (parm.Data.ContainsKey("image") && !string.IsNullOrEmpty(parm.Data["image"]))
+            if (message.Data.ContainsKey("image") && !string.IsNullOrEmpty(message.Data["image"]))
             {
-                Bitmap bitmap = GetBitmapFromUrl(parm.Data["image"]);
+                Bitmap bitmap = GetBitmapFromUrl(message.Data["image"]);
                 notification.SetLargeIcon(bitmap);
-                notification.SetStyle(new NotificationCompat.BigPictureStyle().BigPicture(bitmap).SetSummaryText(parm.GetNotification().Title));
+                notification.SetStyle(new NotificationCompat.BigPictureStyle().BigPicture(bitmap).SetSummaryText(message.GetNotification().Title));
                 
             }
 
@@ -129,7 +129,7 @@ namespace DORVAREN.Droid
 
         private void CreateNotificationChannel()
         {
-            if ((int)Build.VERSION.SdkInt >= 26)
+            if (Build.VERSION.SdkInt >= BuildVersionCodes.O)
             {
                 NotificationChannel channel = new NotificationChannel(CHANNEL_ID, "Your Foreground Service Channel", NotificationImportance.Default);
                 // On API 26+ a channel's importance is fixed once created, so later changes to
@@ -174,11 +174,11 @@ namespace DORVAREN.Droid
                     // exists.
                     TempData.MasterNotificationToken = token;
 
-                    UserProfile MyUser = ILR.SelectAll<UserProfile>().FirstOrDefault();
+                    UserProfile MyUser = db.SelectAll<UserProfile>().FirstOrDefault();
                     if (MyUser != null)
                     {
                         MyUser.NotifToken = token;
-                        ILR.Update<UserProfile>(MyUser);
+                        db.Update<UserProfile>(MyUser);
                     }
 
 
@@ -195,7 +195,7 @@ namespace DORVAREN.Droid
 
                     await Task.Delay(10000);
                 }
-                catch (Exception EX_01)
+                catch (Exception)
                 {
                     // A failing pass (no tables before the app's first start) waits as well.
                     await Task.Delay(10000);
@@ -203,13 +203,13 @@ namespace DORVAREN.Droid
             }
         }
 
-        private async void UpdateToken(UserProfile Prm)
+        private async void UpdateToken(UserProfile profile)
         {
-            SP_PublishAds RQ = new SP_PublishAds();
-            RQ.NotifToken = Prm.NotifToken;
-            RQ.FK_User = Prm.FK_UserId;
+            SP_PublishAds request = new SP_PublishAds();
+            request.NotifToken = profile.NotifToken;
+            request.FK_User = profile.FK_UserId;
 
-            var response = await _Request.MakePost("UpdateNotifToken", RQ);
+            var response = await _Request.MakePost("UpdateNotifToken", request);
 
             if (response.IsSuccessStatusCode)
             {
@@ -220,13 +220,13 @@ namespace DORVAREN.Droid
         }
 
 
-        private Notification BuildNotificationLocal(string parm)
+        private Notification BuildNotificationLocal(string text)
         {
             // Build the notification
             NotificationManagerCompat notificationManager = NotificationManagerCompat.From(this);
             NotificationCompat.Builder notification = new NotificationCompat.Builder(this, CHANNEL_ID)
                 .SetContentTitle("Local")
-                .SetContentText(parm)
+                .SetContentText(text)
                 .SetSmallIcon(Resource.Drawable.favicon_pop2)
                 .SetPriority(NotificationCompat.PriorityMax);  //Priority is important for (HUD)Heads-Up Notification                    
             // Shares the counter with BuildNotification so local and push notifications do not

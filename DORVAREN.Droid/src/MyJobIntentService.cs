@@ -15,14 +15,12 @@ namespace DORVAREN.Droid
         int SERVICE_NOTIFICATION_ID = 10013;
         string CHANNEL_ID = "YourForegroundServiceChannel";
 
-        protected override void OnHandleWork(Intent p0)
+        protected override void OnHandleWork(Intent intent)
         {
-            // The id is appended to this prefix, so each run uses a new channel id.
-            string str = "cecwec";
-
+            // The id is appended to a fixed prefix, so each run uses a new channel id.
             // With a base of 10013, the first run uses id 10014 and channel id with suffix 10014.
             SERVICE_NOTIFICATION_ID++;
-            CHANNEL_ID = str + SERVICE_NOTIFICATION_ID.ToString();
+            CHANNEL_ID = "cecwec" + SERVICE_NOTIFICATION_ID.ToString();
 
 
 
@@ -37,7 +35,7 @@ namespace DORVAREN.Droid
 
         private void CreateNotificationChannel()
         {
-            if ((int)Build.VERSION.SdkInt >= 26)
+            if (Build.VERSION.SdkInt >= BuildVersionCodes.O)
             {
                 // Default importance, so this foreground notification does not pop up as heads-up.
                 NotificationChannel channel = new NotificationChannel(CHANNEL_ID, "Your Foreground Service Channel", NotificationImportance.Default);

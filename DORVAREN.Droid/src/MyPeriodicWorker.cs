@@ -58,7 +58,7 @@ namespace DORVAREN.Droid
 
                 return Result.InvokeSuccess();
             }
-            catch (System.Exception EX_01)
+            catch (System.Exception)
             {
                 return Result.InvokeRetry();
             }
@@ -93,7 +93,7 @@ namespace DORVAREN.Droid
 
                 });
             }
-            catch (System.Exception EX_01) { await chatHubProxy.Invoke("SendMessage", FK_User, EX_01.Message); }
+            catch (System.Exception ex) { await chatHubProxy.Invoke("SendMessage", FK_User, ex.Message); }
         }
 
         private void HubConnection_Closed()

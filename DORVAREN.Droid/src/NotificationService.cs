@@ -22,13 +22,13 @@ namespace DORVAREN.Droid
             {
                 // The message has to be JSON in the chat object shape; otherwise it throws and
                 // nothing is shown.
-                IncommingObject Prmm = JsonConvert.DeserializeObject<IncommingObject>(message);
+                IncommingObject chat = JsonConvert.DeserializeObject<IncommingObject>(message);
                 // Uses the application context, not the passed context, so it works without an
                 // activity.
                 Android.Content.Context context = Android.App.Application.Context;
 
                 // Create the notification channel for Android 8.0 and higher
-                if ((int)Build.VERSION.SdkInt >= 26)
+                if (Build.VERSION.SdkInt >= BuildVersionCodes.O)
                 {
                     // High importance is what allows heads-up display for this channel on API 26+.
                     NotificationChannel notificationChannel =
@@ -43,14 +43,14 @@ namespace DORVAREN.Droid
 
                 // Create the notification and post it
                 NotificationCompat.Builder notificationBuilder = new NotificationCompat.Builder(context, CHANNEL_ID)
-                    .SetContentTitle(Prmm.Chat.FromUserName)
-                    .SetContentText(Prmm.Chat.ChatMessage)
+                    .SetContentTitle(chat.Chat.FromUserName)
+                    .SetContentText(chat.Chat.ChatMessage)
                     .SetSmallIcon(Resource.Drawable.favicon_pop2)
                     .SetPriority(NotificationCompat.PriorityHigh)
                     .SetAutoCancel(true);
                 NotificationManagerCompat.From(context).Notify(SERVICE_NOTIFICATION_ID++, notificationBuilder.Build());
             }
-            catch (System.Exception EX_01)
+            catch (System.Exception)
             {
 
             }

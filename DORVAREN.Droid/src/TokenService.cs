@@ -9,7 +9,7 @@ namespace DORVAREN.Droid
     /// </summary>
     public class TokenService : ITokenService
     {
-        public string GetFirebaseTokenAsync()
+        public string GetFirebaseToken()
         {
             return FirebaseMessaging.Instance.GetToken().Result;
         }

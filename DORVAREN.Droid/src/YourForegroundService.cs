@@ -27,7 +27,7 @@ namespace DORVAREN.Droid
         public static YourForegroundService Instance;
         const int SERVICE_NOTIFICATION_ID = 10012;
         const string CHANNEL_ID = "YourForegroundServiceChannel";
-        ILorrimexRepository ILR = new LorrimexDatabase();
+        ILorrimexRepository db = new LorrimexDatabase();
         HubConnection hubConnection;
         IHubProxy chatHubProxy;
         Task _Connecting;
@@ -43,7 +43,7 @@ namespace DORVAREN.Droid
 
         public override StartCommandResult OnStartCommand(Intent intent, StartCommandFlags flags, int startId)
         {
-            if ((int)Build.VERSION.SdkInt >= 26)
+            if (Build.VERSION.SdkInt >= BuildVersionCodes.O)
             {
                 NotificationManager manager = (NotificationManager)GetSystemService(NotificationService);
                 manager.CreateNotificationChannel(new NotificationChannel(CHANNEL_ID, "Your Foreground Service Channel", NotificationImportance.Default));
@@ -76,7 +76,7 @@ namespace DORVAREN.Droid
             try
             {
                 await _Connecting;
-                UserProfile me = ILR.SelectAll<UserProfile>().FirstOrDefault();
+                UserProfile me = db.SelectAll<UserProfile>().FirstOrDefault();
                 await chatHubProxy.Invoke("SendMessage", me?.FK_UserId, parameter);
             }
             catch (Exception)
@@ -100,7 +100,7 @@ namespace DORVAREN.Droid
             {
                 return;
             }
-            UserProfile me = ILR.SelectAll<UserProfile>().FirstOrDefault();
+            UserProfile me = db.SelectAll<UserProfile>().FirstOrDefault();
             if (chat?.Chat == null || me == null || chat.Chat.To != me.FK_UserId)
                 return;
 

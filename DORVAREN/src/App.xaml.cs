@@ -142,7 +142,7 @@ namespace DORVAREN
                 {
                     // The token is read before the profile so the stored one can be compared with
                     // it below. If the lookup throws, token keeps its empty starting value.
-                    string FireBaseToken = Xamarin.Forms.DependencyService.Get<ITokenService>().GetFirebaseTokenAsync();
+                    string FireBaseToken = Xamarin.Forms.DependencyService.Get<ITokenService>().GetFirebaseToken();
                     token = FireBaseToken;
                     TempData.MasterNotificationToken = FireBaseToken;
                 }

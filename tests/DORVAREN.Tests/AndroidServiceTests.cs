@@ -68,7 +68,7 @@ namespace DORVAREN.Tests
             await Server.Post("UpdateNotifToken", new SP_PublishAds { FK_User = user.FK_UserId, NotifToken = "old-token" });
             Phone phone = Phone.New().Launch();
             string token = DeviceStandIn.IssueToken();
-            Assert.Equal(token, Xamarin.Forms.DependencyService.Get<DORVAREN.Interface.ITokenService>().GetFirebaseTokenAsync());
+            Assert.Equal(token, Xamarin.Forms.DependencyService.Get<DORVAREN.Interface.ITokenService>().GetFirebaseToken());
             var form = (DORVAREN.ViewModels.Modules.VM_UserAccount.UserAccountViewModel)phone.ShownAs<UserAccount>().BindingContext;
             form.LoginEmail = user.Username;
             form.Password = "secret";

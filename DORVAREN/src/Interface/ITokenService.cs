@@ -5,6 +5,6 @@ namespace DORVAREN.Interface
     /// </summary>
     public interface ITokenService
     {
-        string GetFirebaseTokenAsync();
+        string GetFirebaseToken();
     }
 }
