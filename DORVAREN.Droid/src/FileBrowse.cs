@@ -24,7 +24,7 @@ namespace DORVAREN.Droid
             TempData.ProfileImageArray = Compress(picture, 35);
             TempData.ProfileImageArrayThumb = Compress(picture, 1);
             TempData.HasPost = true;
-            TempData.PsPG?.GetRender();
+            TempData.PostPage?.GetRender();
         }
 
         static byte[] Compress(Bitmap picture, int quality)

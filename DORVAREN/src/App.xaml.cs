@@ -17,7 +17,7 @@ namespace DORVAREN
     public partial class App : Application
     {
         string token = "";
-        ILorrimexRepository ILR = new LorrimexDatabase();
+        ILorrimexRepository db = new LorrimexDatabase();
         public INavigation _Navigation { get; set; }
         bool _UserRegistered;
         ILUIRequest _Request = new LORRIMEXRequest();
@@ -68,7 +68,7 @@ namespace DORVAREN
 
                     if (isAdPostFound)
                     {
-                        TempData.PsPG.RenderPhoto();
+                        TempData.PostPage.RenderPhoto();
                     }
                 }
             }
@@ -82,10 +82,10 @@ namespace DORVAREN
         {
             try
             {
-                ILR.CreateDB();
-                ILR.UpdatesAddons();
+                db.CreateDB();
+                db.UpdatesAddons();
 
-                var Profiles = ILR.SelectAll<UserProfile>();
+                var Profiles = db.SelectAll<UserProfile>();
                 // Only the first profile row is used.
                 if (Profiles != null && Profiles.Length > 0)
                 {
@@ -158,7 +158,7 @@ namespace DORVAREN
                 // The service is started without waiting for it.
                 Task t1 = Task.Run(() => DoBackgroundWork());
 
-                UserProfile profile = ILR.SelectAll<UserProfile>().FirstOrDefault();
+                UserProfile profile = db.SelectAll<UserProfile>().FirstOrDefault();
 
                 try
                 {
@@ -227,9 +227,9 @@ namespace DORVAREN
                 // is retried on the next start.
                 if (result.IsSuccessStatusCode)
                 {
-                    var Profile = ILR.SelectAll<UserProfile>().FirstOrDefault();
+                    var Profile = db.SelectAll<UserProfile>().FirstOrDefault();
                     Profile.NotifToken = Prm.NotifToken;
-                    ILR.Update(Profile);
+                    db.Update(Profile);
                 }
             }
             catch (Exception)

@@ -129,10 +129,10 @@ namespace DORVAREN.Tests
             TempData.lorrimexCam = null;
             TempData.ProfileImageArray = TempData.ProfileImageArrayThumb = TempData.UserDisplayProfileImageArray = null;
             TempData.ChatCurrentUser = "";
-            TempData.PsPG = null;
+            TempData.PostPage = null;
             // The chat pages share one static database handle, made when the app starts.
             foreach (Type shared in new[] { typeof(DORVAREN.ViewModels.Modules.VM_Categories.ChatViewModel), typeof(DORVAREN.ViewModels.Modules.VM_MasterChat.MasterChatListViewModel) })
-                shared.GetField("ILR", BindingFlags.NonPublic | BindingFlags.Static).SetValue(null, new LorrimexDatabase());
+                shared.GetField("db", BindingFlags.NonPublic | BindingFlags.Static).SetValue(null, new LorrimexDatabase());
             return new Phone();
         }
 

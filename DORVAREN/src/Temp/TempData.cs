@@ -125,7 +125,7 @@ namespace DORVAREN.Temp
         /// Holds a single AddPost page instance shared across the app. It stays null until
         /// something assigns it.
         /// </summary>
-        public static AddPost PsPG { get; set; }
+        public static AddPost PostPage { get; set; }
         /// <summary>
         /// FK_User and MasterNotificationToken start as the text "NA" rather than null or empty, so
         /// a check for "no value yet" has to compare against "NA". ChatCurrentUser starts as an

@@ -14,7 +14,7 @@ namespace DORVAREN.Views
     public partial class Chat : ContentPage
     {
         ChatViewModel vm;
-        public static ListView Lstvx;
+        public static ListView MessageListView;
         public Chat()
         {
             InitializeComponent();
@@ -31,7 +31,7 @@ namespace DORVAREN.Views
             InitializeComponent();
             // Only this constructor sets the static list handle, so it keeps the message list of
             // the latest single-conversation page.
-            Lstvx = myListView;
+            MessageListView = myListView;
             vm = new ChatViewModel(this, this.Navigation, SP_PublishAdsObj);
             BindingContext = vm;
             vm.PropertyChanged += ViewModel_PropertyChanged;

@@ -16,7 +16,7 @@ namespace DORVAREN.Views
     [XamlCompilation(XamlCompilationOptions.Compile)]
     public partial class MyProfile : ContentPage
     {
-        ILorrimexRepository ld = new LorrimexDatabase();
+        ILorrimexRepository db = new LorrimexDatabase();
         #region MyPosts
         private string _ListingCount = "";
         public string ListingCount
@@ -181,7 +181,7 @@ namespace DORVAREN.Views
             // page keeps its default image and an empty count.
             try
             {
-                UserProfile User = ld.SelectAll<UserProfile>().FirstOrDefault();                
+                UserProfile User = db.SelectAll<UserProfile>().FirstOrDefault();                
                 ListingCount = User.MyListingsCount.ToString();
 
                 // A null or zero-length array leaves the placeholder image from the XAML in place.
@@ -201,7 +201,7 @@ namespace DORVAREN.Views
         void RenderInfo()
         {
             // Only the first stored UserProfile row is shown.
-            UserProfile user = ld.SelectAll<UserProfile>().FirstOrDefault();
+            UserProfile user = db.SelectAll<UserProfile>().FirstOrDefault();
             if (user == null)
                 return;
             Fname = user.FirstName;

@@ -10,7 +10,7 @@ namespace DORVAREN.Views
     [XamlCompilation(XamlCompilationOptions.Compile)]
     public partial class UserAccount : ContentPage
     {
-        ILorrimexRepository ILR = new LorrimexDatabase();
+        ILorrimexRepository db = new LorrimexDatabase();
         public UserAccount()
         {
             InitializeComponent();

@@ -32,7 +32,7 @@ namespace DORVAREN.ViewModels.Modules.VM_AddPostPublishedOn
         AddPost _Page;
         INavigation _navigation;
         ILUIRequest _Request = new LORRIMEXRequest();
-        ILorrimexRepository ILR = new LorrimexDatabase();
+        ILorrimexRepository db = new LorrimexDatabase();
         SP_PublishAds _Ad;
         #endregion
 
@@ -41,7 +41,7 @@ namespace DORVAREN.ViewModels.Modules.VM_AddPostPublishedOn
         {
             _Page = Page;
             _navigation = navigation;
-            TempData.PsPG = Page;
+            TempData.PostPage = Page;
             Countries = TempData.BindLocData();
             SelectedCurrency = Countries.FirstOrDefault(s => s.CountryName == AppRes.AppTemp.Country);
             Location = SelectedCurrency?.CountryName;
@@ -200,11 +200,11 @@ namespace DORVAREN.ViewModels.Modules.VM_AddPostPublishedOn
         /// </summary>
         private void CountListing(int change)
         {
-            UserProfile profile = ILR.SelectAll<UserProfile>().FirstOrDefault();
+            UserProfile profile = db.SelectAll<UserProfile>().FirstOrDefault();
             if (profile != null)
             {
                 profile.MyListingsCount = Math.Max(0, profile.MyListingsCount + change);
-                ILR.Update(profile);
+                db.Update(profile);
             }
         }
 

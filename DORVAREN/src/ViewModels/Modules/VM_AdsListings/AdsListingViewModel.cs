@@ -147,8 +147,8 @@ namespace DORVAREN.ViewModels.Modules.VM_AdsListings
             {
                 Loader = true;
 
-                ILorrimexRepository DB = new LorrimexDatabase();
-                var obhUserProfile = DB.SelectAll<UserProfile>();
+                ILorrimexRepository db = new LorrimexDatabase();
+                var obhUserProfile = db.SelectAll<UserProfile>();
                 var Model = new SP_PublishAds();
                 // With no stored profile, FirstOrDefault gives null and this throws. The catch
                 // then hides the loader and leaves the list empty.

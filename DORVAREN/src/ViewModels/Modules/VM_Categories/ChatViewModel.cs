@@ -105,7 +105,7 @@ namespace DORVAREN.ViewModels.Modules.VM_Categories
         /// <summary>
         /// Static, so all chat pages share one database handle.
         /// </summary>
-        static ILorrimexRepository ILR = new LorrimexDatabase();
+        static ILorrimexRepository db = new LorrimexDatabase();
         SP_PublishAds MasterObj = new SP_PublishAds();
 
         #endregion
@@ -134,7 +134,7 @@ namespace DORVAREN.ViewModels.Modules.VM_Categories
                     DataStorage.DataChanged += OnDataChanged;
 
                     MasterObj = OC;
-                    var Lstux = ILR.SelectAll<UserProfile>();
+                    var Lstux = db.SelectAll<UserProfile>();
                     // With no stored profile, IAMUserId keeps whatever value OC carried.
                     if (Lstux != null && Lstux.Length != 0)
                     {
@@ -161,11 +161,11 @@ namespace DORVAREN.ViewModels.Modules.VM_Categories
                     // Sent rows are stored with From set to the partner too, so this filter loads
                     // both directions and IsInComming tells them apart. Each row is marked read
                     // and written back as it loads.
-                    foreach (var Obj in ILR.SelectAll<ChatMaster>().Where(s => s.From == OC.ToUserId).ToList())
+                    foreach (var Obj in db.SelectAll<ChatMaster>().Where(s => s.From == OC.ToUserId).ToList())
                     {
                         Messages.Add(new ChatMessage { Text = Obj.ChatMessage, Timestamp = Obj.Timestamp, IsIncoming = Obj.IsInComming });
                         Obj.IsRead = true;
-                        ILR.Update<ChatMaster>(Obj);
+                        db.Update<ChatMaster>(Obj);
 
                     }
                     LstScroll();
@@ -388,7 +388,7 @@ namespace DORVAREN.ViewModels.Modules.VM_Categories
 
                 // From takes the recipient id, matching the constructor's From filter so this row
                 // reappears when the conversation is reopened.
-                ILR.Insert<ChatMaster>(new ChatMaster()
+                db.Insert<ChatMaster>(new ChatMaster()
                 {
                     ChatMessage = IO.Chat.ChatMessage,
                     From = IO.Chat.ToUserId,
@@ -403,9 +403,9 @@ namespace DORVAREN.ViewModels.Modules.VM_Categories
                 });
 
                 // One ChatUser per recipient. An existing entry keeps its first caption and photo.
-                if (ILR.SelectAll<ChatUser>().Where(s => s.FK_User == IO.Chat.ToUserId).ToList().Count() == 0)
+                if (db.SelectAll<ChatUser>().Where(s => s.FK_User == IO.Chat.ToUserId).ToList().Count() == 0)
                 {
-                    ILR.Insert<ChatUser>(new ChatUser()
+                    db.Insert<ChatUser>(new ChatUser()
                     {
                         FK_User = IO.Chat.ToUserId,
                         FromCaption = SellerName,
@@ -438,7 +438,7 @@ namespace DORVAREN.ViewModels.Modules.VM_Categories
 
                     // Scrolls only once there are at least two messages.
                     if (Messages.Count > 1)
-                        Chat.Lstvx.ScrollTo(Messages[Messages.Count - 1], ScrollToPosition.End, false);
+                        Chat.MessageListView.ScrollTo(Messages[Messages.Count - 1], ScrollToPosition.End, false);
 
                 });
             }
@@ -480,9 +480,9 @@ namespace DORVAREN.ViewModels.Modules.VM_Categories
         private void ClearChatAll(object obj)
         {
             Messages.Clear();
-            foreach (var Obj in ILR.SelectAll<ChatMaster>().Where(s => s.ToUserId == MasterObj.ToUserId).ToList())
+            foreach (var Obj in db.SelectAll<ChatMaster>().Where(s => s.ToUserId == MasterObj.ToUserId).ToList())
             {
-                ILR.Delete<ChatMaster>(Obj);
+                db.Delete<ChatMaster>(Obj);
             }
             Menu = "False";
         }
@@ -491,9 +491,9 @@ namespace DORVAREN.ViewModels.Modules.VM_Categories
         {
             Messages.Clear();
 
-            foreach (var Obj in ILR.SelectAll<ChatMaster>().Where(s => s.ToUserId == MasterObj.ToUserId).ToList())
+            foreach (var Obj in db.SelectAll<ChatMaster>().Where(s => s.ToUserId == MasterObj.ToUserId).ToList())
             {
-                ILR.Delete<ChatMaster>(Obj);
+                db.Delete<ChatMaster>(Obj);
             }
             Menu = "False";
         }

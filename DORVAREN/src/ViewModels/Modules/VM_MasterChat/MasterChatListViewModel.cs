@@ -36,7 +36,7 @@ namespace DORVAREN.ViewModels.Modules.VM_MasterChat
         private ObservableCollection<ChatMessage> _LstUserChat;
         private ChatMessage _UserChatSelect;
         public string _searchLst = "";
-        private static ILorrimexRepository ILR = new LorrimexRepository.LorrimexDatabase();
+        private static ILorrimexRepository db = new LorrimexRepository.LorrimexDatabase();
         #endregion Variable
         public MasterChatListViewModel(MasterChatList Page, INavigation navigation, SP_PublishAds OC)
         {
@@ -131,13 +131,13 @@ namespace DORVAREN.ViewModels.Modules.VM_MasterChat
         private async void GetContacts()
         {
             LstUserChat.Clear();
-            foreach (var item in ILR.SelectAll<ChatUser>().ToList())
+            foreach (var item in db.SelectAll<ChatUser>().ToList())
             {
                 try
                 {
                     if (!_ContactLis.Contains(item.FK_User)) _ContactLis.Add(item.FK_User);
-                    int UnreadMessageCount = ILR.SelectAll<ChatMaster>().Where(s => s.From == item.ToUserId).Where(s => !s.IsRead && s.IsInComming == true).Count();
-                    var Lastmessage = ILR.SelectAll<ChatMaster>().Where(s => s.From == item.ToUserId).LastOrDefault();
+                    int UnreadMessageCount = db.SelectAll<ChatMaster>().Where(s => s.From == item.ToUserId).Where(s => !s.IsRead && s.IsInComming == true).Count();
+                    var Lastmessage = db.SelectAll<ChatMaster>().Where(s => s.From == item.ToUserId).LastOrDefault();
                     var pendingMsg = (UnreadMessageCount == 1) ? UnreadMessageCount.ToString() + " New Message" : (UnreadMessageCount > 1) ? UnreadMessageCount.ToString() + " New Messages" : "";
                     var hasnMsg = (UnreadMessageCount > 0) ? true : false;
                     LstUserChat.Add(new ChatMessage()
@@ -184,9 +184,9 @@ namespace DORVAREN.ViewModels.Modules.VM_MasterChat
                             {
                                 var SrcLocation = TempData.ApiUserProfileContent + item.UserThumbnailSrc;
                                 var bytesSrc = await DownloadImageAsByteArray(SrcLocation);
-                                var ob1j = ILR.SelectAll<ChatUser>().Where(s => s.FK_User == item.FK_User).FirstOrDefault();
+                                var ob1j = db.SelectAll<ChatUser>().Where(s => s.FK_User == item.FK_User).FirstOrDefault();
                                 ob1j.FromPhoto = bytesSrc;
-                                ILR.Update<ChatUser>(ob1j);
+                                db.Update<ChatUser>(ob1j);
                             }
                         }
                         GetContacts();

@@ -32,7 +32,7 @@ namespace DORVAREN.ViewModels.Modules.VM_UserAccount
         UserAccount _Page;
         INavigation _Navigation;
         ILUIRequest _Request = new LORRIMEXRequest();
-        ILorrimexRepository ILR = new LorrimexDatabase();
+        ILorrimexRepository db = new LorrimexDatabase();
         #endregion
 
         public UserAccountViewModel(UserAccount Page, INavigation navigation)
@@ -152,7 +152,7 @@ namespace DORVAREN.ViewModels.Modules.VM_UserAccount
         /// </summary>
         private void StoreProfile(UserProfile user)
         {
-            UserProfile row = ILR.SelectAll<UserProfile>().FirstOrDefault() ?? new UserProfile();
+            UserProfile row = db.SelectAll<UserProfile>().FirstOrDefault() ?? new UserProfile();
             if (row.FK_UserId != user.FK_UserId)
             {
                 row.ProfilePhoto = null;
@@ -168,9 +168,9 @@ namespace DORVAREN.ViewModels.Modules.VM_UserAccount
             row.MyListingsCount = user.MyListingsCount;
             row.IsLogout = false;
             if (row.Id == 0)
-                ILR.Insert(row);
+                db.Insert(row);
             else
-                ILR.Update(row);
+                db.Update(row);
             ((App)Application.Current).InitLorrimexDB();
         }
         #endregion
