@@ -48,7 +48,7 @@ namespace DORVAREN.ViewModels.Modules.VM_AdsListings
             RefreshCommand = new Command(ExecuteRefreshCommand);
             // Not awaited, so the list fills after the constructor returns, about a second or more
             // later.
-            BindDummy(LstProducts);
+            LoadMyAds(LstProducts);
 
         }
         #endregion
@@ -138,7 +138,7 @@ namespace DORVAREN.ViewModels.Modules.VM_AdsListings
             await _navigation.PushAsync(new AddPost(obj));
         }
 
-        private async void BindDummy(ObservableCollection<SP_PublishAds> ControlObj)
+        private async void LoadMyAds(ObservableCollection<SP_PublishAds> list)
         {
             LstProducts.Clear();
             // The list is cleared before the one-second wait, so it shows empty during the delay.
@@ -148,32 +148,30 @@ namespace DORVAREN.ViewModels.Modules.VM_AdsListings
                 Loader = true;
 
                 ILorrimexRepository db = new LorrimexDatabase();
-                var obhUserProfile = db.SelectAll<UserProfile>();
+                var profiles = db.SelectAll<UserProfile>();
                 var Model = new SP_PublishAds();
                 // With no stored profile, FirstOrDefault gives null and this throws. The catch
                 // then hides the loader and leaves the list empty.
-                Model.FK_User =  obhUserProfile.FirstOrDefault().FK_UserId;
+                Model.FK_User =  profiles.FirstOrDefault().FK_UserId;
                 var response = await _Request.MakePost<SP_PublishAds>("GetAdsUserWise", Model);
                 if (response.IsSuccessStatusCode)
                 {
-                    var content = string.Empty;
-                    var ObjectData = JsonConvert.DeserializeObject<List<SP_PublishAds>>(await response.Content.ReadAsStringAsync());
+                    var ads = JsonConvert.DeserializeObject<List<SP_PublishAds>>(await response.Content.ReadAsStringAsync());
                     // Cleared again right before filling, so a load that overlapped another (a
                     // refresh during a refresh) does not add its ads twice.
-                    ControlObj.Clear();
-                    foreach(var OB in ObjectData)
+                    list.Clear();
+                    foreach(var ad in ads)
                     {
-                        // ApiContent is prefixed as-is with no separator added, so it must end
-                        // where the relative path begins.
-                        var _ProductThumbnailSrc = TempData.ApiContent + OB.AdsThumbnailSrc;
                         // Only thumbnail, id, title and trans code are kept. Any other fields from
                         // the response are dropped.
-                        ControlObj.Add(new SP_PublishAds()
+                        list.Add(new SP_PublishAds()
                         {
-                            AdsThumbnailSrc = _ProductThumbnailSrc,
-                            Id = OB.Id,
-                            AdsTitle= OB.AdsTitle,
-                            TransCode=OB.TransCode,
+                            // ApiContent is prefixed as-is with no separator added, so it must end
+                            // where the relative path begins.
+                            AdsThumbnailSrc = TempData.ApiContent + ad.AdsThumbnailSrc,
+                            Id = ad.Id,
+                            AdsTitle= ad.AdsTitle,
+                            TransCode=ad.TransCode,
                             
                         });
                     }                  
@@ -193,8 +191,8 @@ namespace DORVAREN.ViewModels.Modules.VM_AdsListings
         {
 
             LstProducts.Clear();
-            BindDummy(LstProducts);
-            // BindDummy is not awaited, so the refresh indicator stops at once while the list
+            LoadMyAds(LstProducts);
+            // LoadMyAds is not awaited, so the refresh indicator stops at once while the list
             // refills later.
             IsRefreshing = false;
         }

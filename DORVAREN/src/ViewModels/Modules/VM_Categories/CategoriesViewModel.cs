@@ -27,7 +27,7 @@ namespace DORVAREN.ViewModels.Modules.VM_Categories
 
         #region Page Member
         INavigation _navigation;
-        Currency _LocaDat;
+        Currency _currency;
         string _AdMasterType;
         static readonly Color Marked = Color.Red, Unmarked = Color.Transparent;
         /// <summary>
@@ -36,11 +36,11 @@ namespace DORVAREN.ViewModels.Modules.VM_Categories
         public List<AdsSubCategories> _subCategoriesList = new List<AdsSubCategories>() { new AdsSubCategories() { IsCategorySelected = true } };
         #endregion
 
-        public CategoriesViewModel(Categories Page, INavigation navigation, ObservableCollection<AdsCategories> OC, Currency LocaDat)
+        public CategoriesViewModel(Categories Page, INavigation navigation, ObservableCollection<AdsCategories> categories, Currency currency)
         {
             _navigation = navigation;
-            _LocaDat = LocaDat;
-            MyDataSourceCateg = OC;
+            _currency = currency;
+            MyDataSourceCateg = categories;
             Countries = TempData.BindLocData();
             ClearAll();
         }
@@ -108,7 +108,7 @@ namespace DORVAREN.ViewModels.Modules.VM_Categories
             _subCategoriesList.ForEach(s => s.SelectedCategory = null);
             foreach (AdsCategories ticked in MyDataSourceCateg.Where(c => c.IsSelect))
                 ticked.IsSelect = false;
-            SelectedCountry = _LocaDat == null ? null : Countries.FirstOrDefault(s => s.CountryName == _LocaDat.CountryName);
+            SelectedCountry = _currency == null ? null : Countries.FirstOrDefault(s => s.CountryName == _currency.CountryName);
             _DistValAct = 0;
             DistValAct = 1;
             priceMin = priceMax = "";

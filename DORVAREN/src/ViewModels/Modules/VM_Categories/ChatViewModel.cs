@@ -68,7 +68,7 @@ namespace DORVAREN.ViewModels.Modules.VM_Categories
         {
             get
             {
-                return _OpenMenu ?? new Command<object>(OpenMenuwwin);
+                return _OpenMenu ?? new Command<object>(ToggleMenu);
             }
         }
         public ICommand ClearChat
@@ -100,7 +100,7 @@ namespace DORVAREN.ViewModels.Modules.VM_Categories
         /// Holds the partner's notification token fetched by GetContactInfo. SendMsg copies its
         /// NotifToken into every outgoing message.
         /// </summary>
-        ChatTrans PutObj = new ChatTrans();
+        ChatTrans _contact = new ChatTrans();
         ILUIRequest _Request = new LORRIMEXRequest();
         /// <summary>
         /// Static, so all chat pages share one database handle.
@@ -109,49 +109,49 @@ namespace DORVAREN.ViewModels.Modules.VM_Categories
         SP_PublishAds MasterObj = new SP_PublishAds();
 
         #endregion
-        #region Contructor
+        #region Constructor
 
         ChatMessage _UserChatSelect;
         String ChatFor = "";
 
-        public ChatViewModel(Chat Page, INavigation navigation, SP_PublishAds OC)
+        public ChatViewModel(Chat Page, INavigation navigation, SP_PublishAds conversation)
         {
             try
 
             {
                 // Init is async void and not awaited. The token request runs while the constructor
-                // continues, so a message sent before it completes carries PutObj's unset token.
-                Init(OC);
-                ChatFor = OC.ToUserName;
+                // continues, so a message sent before it completes carries _contact's unset token.
+                Init(conversation);
+                ChatFor = conversation.ToUserName;
                 // Overwrites the FK_User value that Init set synchronously before its first await.
                 // After construction ToUserId is the current chat user.
-                TempData.ChatCurrentUser = OC.ToUserId;
-                if (OC.IsChatMassterView == false)
+                TempData.ChatCurrentUser = conversation.ToUserId;
+                if (conversation.IsChatMassterView == false)
                 {
                     IsChatUserView = "True";
-                    reCData = DataStorage.CurrentData;
+                    ReceivedData = DataStorage.CurrentData;
                     // Incoming message payloads reach this page through this event, until GoBack.
                     DataStorage.DataChanged += OnDataChanged;
 
-                    MasterObj = OC;
-                    var Lstux = db.SelectAll<UserProfile>();
-                    // With no stored profile, IAMUserId keeps whatever value OC carried.
-                    if (Lstux != null && Lstux.Length != 0)
+                    MasterObj = conversation;
+                    var profiles = db.SelectAll<UserProfile>();
+                    // With no stored profile, IAMUserId keeps whatever value conversation carried.
+                    if (profiles != null && profiles.Length != 0)
                     {
-                        MasterObj.IAMUserId = Lstux[0].FK_UserId;
+                        MasterObj.IAMUserId = profiles[0].FK_UserId;
                     }
 
                     _Page = Page;
                     _Navigation = navigation;
-                    SellerName = OC.ToUserName;
+                    SellerName = conversation.ToUserName;
 
-                    if (OC.UserThumbnail != null && OC.UserThumbnail.Length != 0)
+                    if (conversation.UserThumbnail != null && conversation.UserThumbnail.Length != 0)
                     {
                         try
                         {
                             // Kept so SendMsg can store the photo on a new ChatUser row.
-                            FK_User_Thumbnail = OC.UserThumbnail;
-                            var photo = OC.UserThumbnail;
+                            FK_User_Thumbnail = conversation.UserThumbnail;
+                            var photo = conversation.UserThumbnail;
                             SellerPhoto = ImageSource.FromStream(() => new System.IO.MemoryStream(photo));
                         }
                         catch (Exception ex) { }
@@ -161,7 +161,7 @@ namespace DORVAREN.ViewModels.Modules.VM_Categories
                     // Sent rows are stored with From set to the partner too, so this filter loads
                     // both directions and IsInComming tells them apart. Each row is marked read
                     // and written back as it loads.
-                    foreach (var Obj in db.SelectAll<ChatMaster>().Where(s => s.From == OC.ToUserId).ToList())
+                    foreach (var Obj in db.SelectAll<ChatMaster>().Where(s => s.From == conversation.ToUserId).ToList())
                     {
                         Messages.Add(new ChatMessage { Text = Obj.ChatMessage, Timestamp = Obj.Timestamp, IsIncoming = Obj.IsInComming });
                         Obj.IsRead = true;
@@ -208,16 +208,16 @@ namespace DORVAREN.ViewModels.Modules.VM_Categories
         /// <summary>
         /// The user id, caption, photo and both sides of the conversation are handed to the new page.
         /// </summary>
-        private async void ViewChat(ChatMessage selectedMonkey)
+        private async void ViewChat(ChatMessage selected)
         {
             SP_PublishAds obj = new SP_PublishAds();
-            obj.FK_User = selectedMonkey.UserId;
-            obj.UserName = selectedMonkey.FromCaption;
-            obj.UserThumbnail = selectedMonkey.FromAPhoto;
-            obj.ToUserId = selectedMonkey.ToUserId;
-            obj.ToUserName = selectedMonkey.ToUserName;
-            obj.FromUserId = selectedMonkey.FromUserId;
-            obj.FromUserName = selectedMonkey.FromUserName;
+            obj.FK_User = selected.UserId;
+            obj.UserName = selected.FromCaption;
+            obj.UserThumbnail = selected.FromAPhoto;
+            obj.ToUserId = selected.ToUserId;
+            obj.ToUserName = selected.ToUserName;
+            obj.FromUserId = selected.FromUserId;
+            obj.FromUserName = selected.FromUserName;
             await _Navigation.PushAsync(new Chat(obj));
 
         }
@@ -270,16 +270,16 @@ namespace DORVAREN.ViewModels.Modules.VM_Categories
                 OnPropertyChanged("TxtMsg");
             }
         }
-        public string reCData
+        public string ReceivedData
         {
             get
             {
-                return _reCData;
+                return _ReceivedData;
             }
             set
             {
-                _reCData = value;
-                OnPropertyChanged("reCData");
+                _ReceivedData = value;
+                OnPropertyChanged("ReceivedData");
             }
         }
         public string IsChatUserView
@@ -321,12 +321,12 @@ namespace DORVAREN.ViewModels.Modules.VM_Categories
 
         #endregion
         #region Methods
-        public void AddMessage(IncommingObject Prmm, bool IsIncomming)
+        public void AddMessage(IncommingObject chat, bool IsIncomming)
         {
             try
             {
                 // The timestamp is local receipt time, not the sender's time.
-                Messages.Add(new ChatMessage { Text = Prmm.Chat.ChatMessage, Timestamp = DateTime.Now, IsIncoming = IsIncomming });
+                Messages.Add(new ChatMessage { Text = chat.Chat.ChatMessage, Timestamp = DateTime.Now, IsIncoming = IsIncomming });
                 LstScroll();
             }
             catch (Exception ex) { }
@@ -364,7 +364,7 @@ namespace DORVAREN.ViewModels.Modules.VM_Categories
                     ToUserName = MasterObj.ToUserName
                 });
 
-                var IO = new IncommingObject()
+                var outgoing = new IncommingObject()
                 {
                     Module = "chat",
                     Chat = new ChatTrans
@@ -375,7 +375,7 @@ namespace DORVAREN.ViewModels.Modules.VM_Categories
                         IsRead = false,
                         IsInComming = false,
                         FromUser = MasterObj.UserName,
-                        NotifToken = PutObj.NotifToken,
+                        NotifToken = _contact.NotifToken,
                         FromUserId = MasterObj.FromUserId,
                         ToUserId = MasterObj.ToUserId,
                         ToUserName = MasterObj.ToUserName,
@@ -383,31 +383,31 @@ namespace DORVAREN.ViewModels.Modules.VM_Categories
                     }
                 };
 
-                // Safe to clear only now, because IO already holds the trimmed text.
+                // Safe to clear only now, because outgoing already holds the trimmed text.
                 TxtMsg = "";
 
                 // From takes the recipient id, matching the constructor's From filter so this row
                 // reappears when the conversation is reopened.
                 db.Insert<ChatMaster>(new ChatMaster()
                 {
-                    ChatMessage = IO.Chat.ChatMessage,
-                    From = IO.Chat.ToUserId,
-                    To = IO.Chat.To,
-                    ChatFor = IO.Chat.To,
+                    ChatMessage = outgoing.Chat.ChatMessage,
+                    From = outgoing.Chat.ToUserId,
+                    To = outgoing.Chat.To,
+                    ChatFor = outgoing.Chat.To,
                     Timestamp = DateTime.Now,
                     IsInComming = false,
-                    FromUserName = IO.Chat.FromUserName,
-                    FromUserId = IO.Chat.FromUserId,
-                    ToUserId = IO.Chat.ToUserId,
-                    ToUserName = IO.Chat.ToUserName
+                    FromUserName = outgoing.Chat.FromUserName,
+                    FromUserId = outgoing.Chat.FromUserId,
+                    ToUserId = outgoing.Chat.ToUserId,
+                    ToUserName = outgoing.Chat.ToUserName
                 });
 
                 // One ChatUser per recipient. An existing entry keeps its first caption and photo.
-                if (db.SelectAll<ChatUser>().Where(s => s.FK_User == IO.Chat.ToUserId).ToList().Count() == 0)
+                if (db.SelectAll<ChatUser>().Where(s => s.FK_User == outgoing.Chat.ToUserId).ToList().Count() == 0)
                 {
                     db.Insert<ChatUser>(new ChatUser()
                     {
-                        FK_User = IO.Chat.ToUserId,
+                        FK_User = outgoing.Chat.ToUserId,
                         FromCaption = SellerName,
                         FromPhoto = FK_User_Thumbnail,
                         FromUserName = MasterObj.FromUserName,
@@ -417,7 +417,7 @@ namespace DORVAREN.ViewModels.Modules.VM_Categories
                     });
                 }
 
-                var SendingData = JsonConvert.SerializeObject(IO);
+                var SendingData = JsonConvert.SerializeObject(outgoing);
 
                 Xamarin.Forms.DependencyService.Get<IChat>().ServiceMessage(SendingData);
 
@@ -451,16 +451,16 @@ namespace DORVAREN.ViewModels.Modules.VM_Categories
         /// </summary>
         private void OnDataChanged(object sender, EventArgs e)
         {
-            reCData = DataStorage.CurrentData;
+            ReceivedData = DataStorage.CurrentData;
 
-            IncommingObject IO = JsonConvert.DeserializeObject<IncommingObject>(reCData);
-            AddMessage(IO, true);
+            IncommingObject incoming = JsonConvert.DeserializeObject<IncommingObject>(ReceivedData);
+            AddMessage(incoming, true);
 
         }
 
-        String _reCData;
+        String _ReceivedData;
 
-        private void OpenMenuwwin(object obj)
+        private void ToggleMenu(object obj)
         {
             // Any value other than "True" toggles to "True".
             if (Menu == "True")
@@ -498,30 +498,29 @@ namespace DORVAREN.ViewModels.Modules.VM_Categories
             Menu = "False";
         }
 
-        private async void Init(SP_PublishAds SP_PublishAdsObh )
+        private async void Init(SP_PublishAds conversation)
         {
-            ChatTrans IO = new ChatTrans();
-            IO.To = SP_PublishAdsObh.ToUserId;
-            TempData.ChatCurrentUser = SP_PublishAdsObh.FK_User;
-            await GetContactInfo(IO);
+            ChatTrans request = new ChatTrans();
+            request.To = conversation.ToUserId;
+            TempData.ChatCurrentUser = conversation.FK_User;
+            await GetContactInfo(request);
         }
 
         /// <summary>
-        /// Posts PutObj, not Im, with only To copied across. On a non-success status or an
+        /// Posts _contact, not request, with only To copied across. On a non-success status or an
         /// exception the previous NotifToken is kept.
         /// </summary>
-        public async Task GetContactInfo(ChatTrans Im)
+        public async Task GetContactInfo(ChatTrans request)
         {
             try
             {
-                PutObj.To = Im.To;
+                _contact.To = request.To;
 
-                var response = await _Request.MakePost<ChatTrans>("GetNotiTokens", PutObj);
+                var response = await _Request.MakePost<ChatTrans>("GetNotiTokens", _contact);
                 if (response.IsSuccessStatusCode)
                 {
-                    var content = string.Empty;
-                    var ObjectData = JsonConvert.DeserializeObject<ChatTrans>(await response.Content.ReadAsStringAsync());
-                    PutObj.NotifToken = ObjectData.NotifToken;
+                    var contact = JsonConvert.DeserializeObject<ChatTrans>(await response.Content.ReadAsStringAsync());
+                    _contact.NotifToken = contact.NotifToken;
 
                 }
             }

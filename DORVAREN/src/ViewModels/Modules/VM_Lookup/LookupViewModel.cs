@@ -39,24 +39,24 @@ namespace DORVAREN.ViewModels.Modules.VM_Lookup
         #endregion
 
         #region Constructors
-        public LookupViewModel(LookUp Page, INavigation navigation, string search, bool SearchOnly, AdsCategories IsCatSearch, Currency LocDat)
+        public LookupViewModel(LookUp Page, INavigation navigation, string search, bool SearchOnly, AdsCategories category, Currency currency)
             : this(Page, navigation, new SP_PublishAds()
             {
                 SearchText = search,
-                FK_Category = IsCatSearch != null ? IsCatSearch.Id : 0,
-                CurrencyCode = LocDat?.Code
+                FK_Category = category != null ? category.Id : 0,
+                CurrencyCode = currency?.Code
             })
         {
             ShowstkSearch = SearchOnly;
             TxtSearch = search;
-            Search = IsCatSearch != null ? IsCatSearch.CategoryName : search;
+            Search = category != null ? category.CategoryName : search;
         }
 
-        public LookupViewModel(LookUp Page, INavigation navigation, SP_PublishAds MasterFilter)
+        public LookupViewModel(LookUp Page, INavigation navigation, SP_PublishAds filter)
         {
             _Page = Page;
             _navigation = navigation;
-            _Query = MasterFilter;
+            _Query = filter;
             Search = "Filters";
             LstProducts = new ObservableCollection<SP_PublishAds>();
             LoadNew(null, null, null);
@@ -121,7 +121,7 @@ namespace DORVAREN.ViewModels.Modules.VM_Lookup
         /// Fetches the next rows of the current query, whichever list end asked for them; stops
         /// once every match is listed. The arguments are the page's own copy of the query.
         /// </summary>
-        public async void LoadNew(string search, AdsCategories IsCatSearch, Currency LocDat)
+        public async void LoadNew(string search, AdsCategories category, Currency currency)
         {
             if (_IsLoading || rowTo == TotalAdsCount)
                 return;
@@ -134,13 +134,13 @@ namespace DORVAREN.ViewModels.Modules.VM_Lookup
                 var response = await _Request.MakePost<SP_PublishAds>("SearchAds", _Query);
                 if (response.IsSuccessStatusCode)
                 {
-                    var ObjectData = JsonConvert.DeserializeObject<List<SP_PublishAds>>(await response.Content.ReadAsStringAsync());
-                    foreach (var OB in ObjectData)
+                    var ads = JsonConvert.DeserializeObject<List<SP_PublishAds>>(await response.Content.ReadAsStringAsync());
+                    foreach (var ad in ads)
                     {
-                        LstProducts.Add(UserProductsViewModel.ForList(OB));
+                        LstProducts.Add(UserProductsViewModel.ForList(ad));
                     }
-                    rowTo += ObjectData.Count;
-                    TotalAdsCount = ObjectData.Count == 0 ? rowTo : ObjectData[0].TotalAdsCount;
+                    rowTo += ads.Count;
+                    TotalAdsCount = ads.Count == 0 ? rowTo : ads[0].TotalAdsCount;
                     CollHei = Math.Ceiling(LstProducts.Count / 2.0) * 290;
                 }
             }

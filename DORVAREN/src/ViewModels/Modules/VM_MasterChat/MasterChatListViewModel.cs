@@ -29,8 +29,8 @@ namespace DORVAREN.ViewModels.Modules.VM_MasterChat
         }
         #region Variable
         private ILUIRequest _Request = new LORRIMEXRequest();
-        private SP_PublishAds SP_PublishAdsobj = new SP_PublishAds();
-        private List<string> _ContactLis;
+        private SP_PublishAds _conversation = new SP_PublishAds();
+        private List<string> _ContactList;
         private MasterChatList _Page;
         private INavigation _Navigation;
         private ObservableCollection<ChatMessage> _LstUserChat;
@@ -38,7 +38,7 @@ namespace DORVAREN.ViewModels.Modules.VM_MasterChat
         public string _searchLst = "";
         private static ILorrimexRepository db = new LorrimexRepository.LorrimexDatabase();
         #endregion Variable
-        public MasterChatListViewModel(MasterChatList Page, INavigation navigation, SP_PublishAds OC)
+        public MasterChatListViewModel(MasterChatList Page, INavigation navigation, SP_PublishAds conversation)
         {
             try
             {
@@ -47,7 +47,7 @@ namespace DORVAREN.ViewModels.Modules.VM_MasterChat
                 {
                     GetContacts();
                 });
-                _ContactLis = new List<string>();
+                _ContactList = new List<string>();
                 LstUserChat = new ObservableCollection<ChatMessage>();
                 _Page = Page;
                 _Navigation = navigation;
@@ -87,16 +87,16 @@ namespace DORVAREN.ViewModels.Modules.VM_MasterChat
             }
         }
 
-        async void ViewChat(ChatMessage selectedMonkey)
+        async void ViewChat(ChatMessage selected)
         {
-            SP_PublishAdsobj.FK_User = selectedMonkey.UserId;
-            SP_PublishAdsobj.UserName = selectedMonkey.FromCaption;
-            SP_PublishAdsobj.UserThumbnail = selectedMonkey.FromAPhoto;
-            SP_PublishAdsobj.ToUserId = selectedMonkey.ToUserId;
-            SP_PublishAdsobj.ToUserName = selectedMonkey.ToUserName;
-            SP_PublishAdsobj.FromUserId = selectedMonkey.FromUserId;
-            SP_PublishAdsobj.FromUserName = selectedMonkey.FromUserName;
-            await _Navigation.PushAsync(new Chat(SP_PublishAdsobj));
+            _conversation.FK_User = selected.UserId;
+            _conversation.UserName = selected.FromCaption;
+            _conversation.UserThumbnail = selected.FromAPhoto;
+            _conversation.ToUserId = selected.ToUserId;
+            _conversation.ToUserName = selected.ToUserName;
+            _conversation.FromUserId = selected.FromUserId;
+            _conversation.FromUserName = selected.FromUserName;
+            await _Navigation.PushAsync(new Chat(_conversation));
         }
 
         public bool _Loader;
@@ -135,26 +135,26 @@ namespace DORVAREN.ViewModels.Modules.VM_MasterChat
             {
                 try
                 {
-                    if (!_ContactLis.Contains(item.FK_User)) _ContactLis.Add(item.FK_User);
+                    if (!_ContactList.Contains(item.FK_User)) _ContactList.Add(item.FK_User);
                     int UnreadMessageCount = db.SelectAll<ChatMaster>().Where(s => s.From == item.ToUserId).Where(s => !s.IsRead && s.IsInComming == true).Count();
-                    var Lastmessage = db.SelectAll<ChatMaster>().Where(s => s.From == item.ToUserId).LastOrDefault();
+                    var lastChat = db.SelectAll<ChatMaster>().Where(s => s.From == item.ToUserId).LastOrDefault();
                     var pendingMsg = (UnreadMessageCount == 1) ? UnreadMessageCount.ToString() + " New Message" : (UnreadMessageCount > 1) ? UnreadMessageCount.ToString() + " New Messages" : "";
-                    var hasnMsg = (UnreadMessageCount > 0) ? true : false;
+                    var hasNewMessage = UnreadMessageCount > 0;
                     LstUserChat.Add(new ChatMessage()
                     {
-                        Id = Lastmessage.Id,
+                        Id = lastChat.Id,
                         FromAPhoto = item.FromPhoto,
-                        FromCaption = Lastmessage.FromUserName,
-                        lastMessage = Lastmessage.ChatMessage,
-                        lastMessageOn = Lastmessage.Timestamp.ToString("hh:mm tt", CultureInfo.InvariantCulture),
-                        UserId = Lastmessage.FromUserId,
+                        FromCaption = lastChat.FromUserName,
+                        lastMessage = lastChat.ChatMessage,
+                        lastMessageOn = lastChat.Timestamp.ToString("hh:mm tt", CultureInfo.InvariantCulture),
+                        UserId = lastChat.FromUserId,
                         ToUserName = item.ToUserName,
                         ToUserId = item.ToUserId,
                         FromUserId = item.FromUserId,
                         FromUserName = item.FromUserName,
-                        PendingSeen = pendingMsg.ToString(),
-                        HasNewMessage = hasnMsg,
-                        ChatBorder = hasnMsg ? "Red" : "White"
+                        PendingSeen = pendingMsg,
+                        HasNewMessage = hasNewMessage,
+                        ChatBorder = hasNewMessage ? "Red" : "White"
                     });
                 }
                 catch (Exception ex)
@@ -167,26 +167,26 @@ namespace DORVAREN.ViewModels.Modules.VM_MasterChat
 
         private async void BindPhoto()
         {
-            if (_ContactLis != null && _ContactLis.Count > 0)
+            if (_ContactList != null && _ContactList.Count > 0)
             {
                 try
                 {
                     Loader = true;
                     SP_PublishAds obj = new SP_PublishAds();
-                    obj.UserList = _ContactLis;
+                    obj.UserList = _ContactList;
                     var response = await _Request.MakePost<SP_PublishAds>("GetProfilePhotos", obj);
                     if (response.IsSuccessStatusCode)
                     {
-                        List<SP_PublishAds> res_obj = JsonConvert.DeserializeObject<List<SP_PublishAds>>(await response.Content.ReadAsStringAsync());
-                        foreach (SP_PublishAds item in res_obj)
+                        List<SP_PublishAds> photos = JsonConvert.DeserializeObject<List<SP_PublishAds>>(await response.Content.ReadAsStringAsync());
+                        foreach (SP_PublishAds item in photos)
                         {
                             if (item.UserThumbnailSrc != null && item.UserThumbnailSrc != "")
                             {
                                 var SrcLocation = TempData.ApiUserProfileContent + item.UserThumbnailSrc;
                                 var bytesSrc = await DownloadImageAsByteArray(SrcLocation);
-                                var ob1j = db.SelectAll<ChatUser>().Where(s => s.FK_User == item.FK_User).FirstOrDefault();
-                                ob1j.FromPhoto = bytesSrc;
-                                db.Update<ChatUser>(ob1j);
+                                var contact = db.SelectAll<ChatUser>().Where(s => s.FK_User == item.FK_User).FirstOrDefault();
+                                contact.FromPhoto = bytesSrc;
+                                db.Update<ChatUser>(contact);
                             }
                         }
                         GetContacts();

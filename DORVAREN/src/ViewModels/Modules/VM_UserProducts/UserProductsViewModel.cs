@@ -121,13 +121,13 @@ namespace DORVAREN.ViewModels.Modules.VM_UserProducts
                 var response = await _Request.MakePost<SP_PublishAds>("GetAds", new SP_PublishAds() { RowFrom = rowTo, RowTo = rowTo + PageSize });
                 if (response.IsSuccessStatusCode)
                 {
-                    var ObjectData = JsonConvert.DeserializeObject<List<SP_PublishAds>>(await response.Content.ReadAsStringAsync());
-                    foreach (var OB in ObjectData)
+                    var ads = JsonConvert.DeserializeObject<List<SP_PublishAds>>(await response.Content.ReadAsStringAsync());
+                    foreach (var ad in ads)
                     {
-                        LstProducts.Add(ForList(OB));
+                        LstProducts.Add(ForList(ad));
                     }
-                    rowTo += ObjectData.Count;
-                    TotalAdsCount = ObjectData.Count == 0 ? rowTo : ObjectData[0].TotalAdsCount;
+                    rowTo += ads.Count;
+                    TotalAdsCount = ads.Count == 0 ? rowTo : ads[0].TotalAdsCount;
                 }
             }
             catch (Exception)
@@ -140,11 +140,11 @@ namespace DORVAREN.ViewModels.Modules.VM_UserProducts
         /// <summary>
         /// An ad as the lists show it: the thumbnail's address and the price with its currency.
         /// </summary>
-        public static SP_PublishAds ForList(SP_PublishAds OB)
+        public static SP_PublishAds ForList(SP_PublishAds ad)
         {
-            OB.AdsThumbnailSrc = TempData.ApiContent + OB.AdsThumbnailSrc;
-            OB.Viewprice = OB.CurrencyCode + " " + OB.Price.ToString("0.##");
-            return OB;
+            ad.AdsThumbnailSrc = TempData.ApiContent + ad.AdsThumbnailSrc;
+            ad.Viewprice = ad.CurrencyCode + " " + ad.Price.ToString("0.##");
+            return ad;
         }
 
         /// <summary>
@@ -162,9 +162,9 @@ namespace DORVAREN.ViewModels.Modules.VM_UserProducts
                 var response = await _Request.MakePost<object>("GetCategories", new { });
                 if (response.IsSuccessStatusCode)
                 {
-                    foreach (var OB in JsonConvert.DeserializeObject<List<AdsCategories>>(await response.Content.ReadAsStringAsync()))
+                    foreach (var category in JsonConvert.DeserializeObject<List<AdsCategories>>(await response.Content.ReadAsStringAsync()))
                     {
-                        MyDataSourceCateg.Add(OB);
+                        MyDataSourceCateg.Add(category);
                     }
                 }
             }
