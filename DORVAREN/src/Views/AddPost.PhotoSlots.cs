@@ -21,9 +21,9 @@ namespace DORVAREN.Views
         {
             try
             {
-                FFImageLoading.Forms.CachedImage discount = FindByName("DmProd" + PosParam) as FFImageLoading.Forms.CachedImage;
+                FFImageLoading.Forms.CachedImage placeholder = FindByName("DmProd" + PosParam) as FFImageLoading.Forms.CachedImage;
                 FFImageLoading.Forms.CachedImage image = FindByName("ImProd" + PosParam) as FFImageLoading.Forms.CachedImage;
-                discount.IsVisible = false;
+                placeholder.IsVisible = false;
                 image.IsVisible = true;
                 if (TempData.HasPost)
                 {
@@ -35,9 +35,8 @@ namespace DORVAREN.Views
                     // earlier value in the slot is replaced.
                     if (TempData.lorrimexCam != null)
                     {
-                        FFImageLoading.Forms.CachedImage image1 = FindByName("ImProd" + PosParam) as FFImageLoading.Forms.CachedImage;
-                        byte[] Gui = TempData.lorrimexCam[Index].CamArrThumb;
-                        image1.Source = ImageSource.FromStream(() => new MemoryStream(Gui));
+                        byte[] thumb = TempData.lorrimexCam[Index].CamArrThumb;
+                        image.Source = ImageSource.FromStream(() => new MemoryStream(thumb));
                     }
                 }
                 vm.Chooser = false;
@@ -51,21 +50,21 @@ namespace DORVAREN.Views
         /// Fills slots in list order starting at 0. More items than named slots make FindByName
         /// return null, which throws, so the chooser and popup stay open.
         /// </summary>
-        internal async void UpdatePostPopulateAdList(List<SP_PublishAds> LstObj)
+        internal async void UpdatePostPopulateAdList(List<SP_PublishAds> ads)
         {
             try
             {
-                int s = 0;
-                foreach (SP_PublishAds BgVar in LstObj)
+                int slot = 0;
+                foreach (SP_PublishAds ad in ads)
                 {
-                    FFImageLoading.Forms.CachedImage discount = FindByName("DmProd" + s) as FFImageLoading.Forms.CachedImage;
-                    FFImageLoading.Forms.CachedImage image = FindByName("ImProd" + s) as FFImageLoading.Forms.CachedImage;
-                    discount.IsVisible = false;
+                    FFImageLoading.Forms.CachedImage placeholder = FindByName("DmProd" + slot) as FFImageLoading.Forms.CachedImage;
+                    FFImageLoading.Forms.CachedImage image = FindByName("ImProd" + slot) as FFImageLoading.Forms.CachedImage;
+                    placeholder.IsVisible = false;
                     // AdsThumbnailSrc is appended directly to TempData.ApiContent, so together
                     // they must form an absolute URI.
-                    image.Source = ImageSource.FromUri(new Uri(TempData.ApiContent + BgVar.AdsThumbnailSrc));
+                    image.Source = ImageSource.FromUri(new Uri(TempData.ApiContent + ad.AdsThumbnailSrc));
                     image.IsVisible = true;
-                    s++;
+                    slot++;
                 }
                 vm.Chooser = false;
                 vm.popup = false;

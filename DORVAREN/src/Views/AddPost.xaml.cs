@@ -67,7 +67,7 @@ namespace DORVAREN.Views
             // The dialog cannot be awaited here, because this override must return synchronously.
             // The answer is handled later on the main thread, and the method returns true at once
             // so the system never pops the page itself.
-            Device.BeginInvokeOnMainThread((System.Action)(async delegate
+            Device.BeginInvokeOnMainThread(async delegate
             {
                 if (await DisplayAlert("DORVAREN!", "Do you really want to exit?", "Yes", "No"))
                 {
@@ -91,7 +91,7 @@ namespace DORVAREN.Views
                     // the page and TempData untouched.
                     await Navigation.PopAsync();
                 }
-            }));
+            });
             return true;
         }
 
@@ -127,41 +127,36 @@ namespace DORVAREN.Views
                 object parameter = ((TappedEventArgs)args).Parameter;
                 if (parameter != null)
                 {
-                    System.String text = parameter.ToString();
+                    string text = parameter.ToString();
                     if (text == "cam")
                     {
-                        MediaPickerOptions options = new MediaPickerOptions
-                        {
-                            Title = "Select Image"
-                        };
-                        MediaPickerOptions options2 = null;
-                        System.Byte[] array = System.IO.File.ReadAllBytes((await MediaPicker.CapturePhotoAsync(options2)).FullPath);
+                        byte[] bytes = System.IO.File.ReadAllBytes((await MediaPicker.CapturePhotoAsync()).FullPath);
 
-                        Android.Graphics.Bitmap selectedImage = byteToBitmap(array);
-                        byte[] cBArray;
+                        Android.Graphics.Bitmap selectedImage = byteToBitmap(bytes);
+                        byte[] photoBytes;
                         // The same decoded bitmap is encoded twice. Quality 35 gives the stored
                         // photo, and quality 1 gives a very small thumbnail, trading image quality
                         // for size.
                         using (var b = new MemoryStream())
                         {
                             selectedImage.Compress(Android.Graphics.Bitmap.CompressFormat.Jpeg, 35, b);
-                            cBArray = b.ToArray();
+                            photoBytes = b.ToArray();
                         }
 
-                        byte[] cBArrayThumb;
+                        byte[] thumbBytes;
                         using (var b = new MemoryStream())
                         {
                             selectedImage.Compress(Android.Graphics.Bitmap.CompressFormat.Jpeg, 1, b);
 
-                            cBArrayThumb = b.ToArray();
+                            thumbBytes = b.ToArray();
 
                         }
                         // Drops the reference to the raw capture bytes and frees the decoded
                         // bitmap, so only the two compressed copies remain.
-                        array = null;
+                        bytes = null;
                         selectedImage.Recycle();
-                        TempData.ProfileImageArray = cBArray;
-                        TempData.ProfileImageArrayThumb = cBArrayThumb;
+                        TempData.ProfileImageArray = photoBytes;
+                        TempData.ProfileImageArrayThumb = thumbBytes;
                         TempData.HasPost = true;
                         GetRender();
                     }
@@ -183,7 +178,7 @@ namespace DORVAREN.Views
             }
         }
 
-        private async void PosyMyAd(object sender, EventArgs e)
+        private async void PostMyAd(object sender, EventArgs e)
         {
             byte[] imageArray = TempData.ProfileImageArray;
             if (imageArray == null)
@@ -195,7 +190,6 @@ namespace DORVAREN.Views
 
         private void Picker_SelectedIndexChanged(object sender, EventArgs e)
         {
-            CarouselData selectedItem = (CarouselData)((Picker)sender).SelectedItem;
         }
 
 

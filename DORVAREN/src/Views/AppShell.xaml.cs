@@ -18,11 +18,11 @@ namespace DORVAREN.Views
             try
             {
                 Shell.Current.FlyoutIsPresented = false;
-                var newPage = this.Navigation.NavigationStack;
-                var temp = newPage?.LastOrDefault();
-                // Pushes only when AdsListing is not already on top. On an empty stack temp is
+                var stack = this.Navigation.NavigationStack;
+                var top = stack?.LastOrDefault();
+                // Pushes only when AdsListing is not already on top. On an empty stack top is
                 // null, GetType throws, and the catch block pushes the page instead.
-                if (newPage != null && temp.GetType() != typeof(AdsListing))
+                if (stack != null && top.GetType() != typeof(AdsListing))
                 {
                     await this.Navigation.PushAsync(new AdsListing());
                 }
@@ -38,10 +38,10 @@ namespace DORVAREN.Views
             try
             {
                 Shell.Current.FlyoutIsPresented = false;
-                var newPage = this.Navigation.NavigationStack;
-                var temp = newPage?.LastOrDefault();
+                var stack = this.Navigation.NavigationStack;
+                var top = stack?.LastOrDefault();
                 // Same rule as the listings handler, applied to ProdStore.
-                if (newPage != null && temp.GetType() != typeof(ProdStore))
+                if (stack != null && top.GetType() != typeof(ProdStore))
                 {
                     await this.Navigation.PushAsync(new ProdStore());
                 }

@@ -12,12 +12,12 @@ namespace DORVAREN.Views
     [XamlCompilation(XamlCompilationOptions.Compile)]
     public partial class Categories: ContentPage
     {
-        public Categories(ObservableCollection<AdsCategories> OC, Currency LocaDat = null)
+        public Categories(ObservableCollection<AdsCategories> categories, Currency currency = null)
         {
             InitializeComponent();
             // The view model receives this page and its Navigation, plus the categories and the
             // currency, which may be null.
-            BindingContext = new CategoriesViewModel(this,this.Navigation, OC, LocaDat);
+            BindingContext = new CategoriesViewModel(this,this.Navigation, categories, currency);
         }
 
 

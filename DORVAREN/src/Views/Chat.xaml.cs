@@ -18,21 +18,21 @@ namespace DORVAREN.Views
         public Chat()
         {
             InitializeComponent();
-            SP_PublishAds SP_PublishAdsObj = new SP_PublishAds();
+            SP_PublishAds conversation = new SP_PublishAds();
             // Without a given ad, the page opens on the conversation list instead of a single
             // chat.
-            SP_PublishAdsObj.IsChatMassterView = true;
-            vm = new ChatViewModel(this, this.Navigation, SP_PublishAdsObj);
+            conversation.IsChatMassterView = true;
+            vm = new ChatViewModel(this, this.Navigation, conversation);
             BindingContext = vm;
             vm.PropertyChanged += ViewModel_PropertyChanged;
         }
-        public Chat(SP_PublishAds SP_PublishAdsObj)
+        public Chat(SP_PublishAds conversation)
         {
             InitializeComponent();
             // Only this constructor sets the static list handle, so it keeps the message list of
             // the latest single-conversation page.
             MessageListView = myListView;
-            vm = new ChatViewModel(this, this.Navigation, SP_PublishAdsObj);
+            vm = new ChatViewModel(this, this.Navigation, conversation);
             BindingContext = vm;
             vm.PropertyChanged += ViewModel_PropertyChanged;
 
@@ -44,8 +44,8 @@ namespace DORVAREN.Views
         }
         public void ReceivedData(string data)
         {
-            var obj = JsonConvert.DeserializeObject<IncommingObject>(data);
-            vm.AddMessage(obj, true);
+            var chat = JsonConvert.DeserializeObject<IncommingObject>(data);
+            vm.AddMessage(chat, true);
         }
         protected override bool OnBackButtonPressed()
         {

@@ -16,39 +16,39 @@ namespace DORVAREN.Views
         public double PrevScroll;
         private string SearchData;
         private bool _IsSearch;
-        private AdsCategories _IsSearch_Category;
-        private SP_PublishAds IsmasterFilter;
-        private Currency _LocDat;
+        private AdsCategories _category;
+        private SP_PublishAds _filter;
+        private Currency _currency;
 
         public LookUp()
         {
             InitializeComponent();
         }
 
-        public LookUp(string search, bool SearchOnly = false, AdsCategories IsCatSearch = null, Currency LocDat = null)
+        public LookUp(string search, bool SearchOnly = false, AdsCategories category = null, Currency currency = null)
         {
             InitializeComponent();
             SearchData = search;
             _IsSearch = SearchOnly;
-            _IsSearch_Category = IsCatSearch;
-            _LocDat = LocDat;
-            vm = new LookupViewModel(this, Navigation, SearchData, _IsSearch, _IsSearch_Category, _LocDat);
+            _category = category;
+            _currency = currency;
+            vm = new LookupViewModel(this, Navigation, SearchData, _IsSearch, _category, _currency);
             base.BindingContext = vm;
         }
 
-        public LookUp(SP_PublishAds SP_PublishAdsMasterFilter)
+        public LookUp(SP_PublishAds filter)
         {
             InitializeComponent();
-            IsmasterFilter = SP_PublishAdsMasterFilter;
+            _filter = filter;
             // Without a filter, the search fields are still at their defaults (null and false).
-            if (IsmasterFilter == null)
+            if (_filter == null)
             {
-                vm = new LookupViewModel(this, Navigation, SearchData, _IsSearch, _IsSearch_Category, _LocDat);
+                vm = new LookupViewModel(this, Navigation, SearchData, _IsSearch, _category, _currency);
                 base.BindingContext = vm;
             }
             else
             {
-                vm = new LookupViewModel(this, Navigation, IsmasterFilter);
+                vm = new LookupViewModel(this, Navigation, _filter);
                 base.BindingContext = vm;
             }
         }
@@ -61,7 +61,7 @@ namespace DORVAREN.Views
             // maximum offset is 400, so loading starts once ScrollY reaches 400.
             if (scrollView.ContentSize.Height - scrollView.Height > e.ScrollY)
                 return;
-            vm.LoadNew(SearchData, _IsSearch_Category, _LocDat);
+            vm.LoadNew(SearchData, _category, _currency);
         }
 
         protected async override void OnAppearing()
@@ -77,10 +77,10 @@ namespace DORVAREN.Views
 
         private void CollectionView_Scrolled(object sender, ItemsViewScrolledEventArgs e)
         {
-            int num = vm.LstProducts.Count - 1;
+            int lastIndex = vm.LstProducts.Count - 1;
             // Loads only when the last item is visible and its index passes the last trigger, so
             // each list length starts at most one load from here.
-            if (e.LastVisibleItemIndex != num || e.LastVisibleItemIndex <= PrevScroll)
+            if (e.LastVisibleItemIndex != lastIndex || e.LastVisibleItemIndex <= PrevScroll)
                 return;
             PrevScroll = e.LastVisibleItemIndex;
             vm.LoadNew(null, null, null);

@@ -141,8 +141,7 @@ namespace DORVAREN.Views
                         {
                             if (nav.NavigationStack[i].GetType() == typeof(AddPost))
                             {
-                                Page page = nav.NavigationStack[i];
-                                TempData.GlobalNavigation.RemovePage(page);
+                                TempData.GlobalNavigation.RemovePage(nav.NavigationStack[i]);
                                 i--;
                             }
                         }
@@ -181,15 +180,15 @@ namespace DORVAREN.Views
             // page keeps its default image and an empty count.
             try
             {
-                UserProfile User = db.SelectAll<UserProfile>().FirstOrDefault();                
-                ListingCount = User.MyListingsCount.ToString();
+                UserProfile user = db.SelectAll<UserProfile>().FirstOrDefault();                
+                ListingCount = user.MyListingsCount.ToString();
 
                 // A null or zero-length array leaves the placeholder image from the XAML in place.
-                if (DORVAREN.Temp.TempData.UserDisplayProfileImageArray != null) // Existing Array
+                if (TempData.UserDisplayProfileImageArray != null) // Existing Array
                 {
-                    if (DORVAREN.Temp.TempData.UserDisplayProfileImageArray.Length > 0)
+                    if (TempData.UserDisplayProfileImageArray.Length > 0)
                     {
-                        var photo = DORVAREN.Temp.TempData.UserDisplayProfileImageArray;
+                        var photo = TempData.UserDisplayProfileImageArray;
                         ImgUser.Source = ImageSource.FromStream(() => new MemoryStream(photo));
                     }
                 }

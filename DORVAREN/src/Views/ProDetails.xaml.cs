@@ -36,10 +36,10 @@ namespace DORVAREN.Views
         }
         UsrProDetailViewModel vm;
 
-        public ProDetails(SP_PublishAds SP_PublishAdsObj)
+        public ProDetails(SP_PublishAds ad)
         {
             InitializeComponent();
-            vm = new UsrProDetailViewModel(this, Navigation, SP_PublishAdsObj);
+            vm = new UsrProDetailViewModel(this, Navigation, ad);
             // The XAML bindings resolve against the view model, not this page.
             BindingContext = vm;
 

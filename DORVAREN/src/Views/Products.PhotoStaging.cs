@@ -19,14 +19,14 @@ namespace DORVAREN.Views
         /// </summary>
         void RenderPhoto()
         {
-            Random();
+            StagePendingPhoto();
         }
 
         /// <summary>
         /// Adds the pending post to the temporary list only when a post is flagged and its profile
         /// image bytes exist; otherwise does nothing.
         /// </summary>
-        public async void  Random()
+        public async void StagePendingPhoto()
         {
            
             // Any exception from the check or the add is swallowed, so callers never see a

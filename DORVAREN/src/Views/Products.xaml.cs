@@ -27,14 +27,14 @@ namespace DORVAREN.Views
             ProdCollec.Behaviors.Add(new Behaviours.ScrollviewBehariour());
         }
 
-        // Scrolle when right button is clicked
+        // Scroll when right button is clicked
         private void CategoriesScrollRight(object sender, EventArgs args)
         {
 
             CollectView.ScrollTo(500, animate: true);
 
         }
-        // Scrolle when left button is clicked
+        // Scroll when left button is clicked
         private void CategoriesScrollLeft(object sender, EventArgs args)
         {
 
@@ -50,8 +50,6 @@ namespace DORVAREN.Views
         }
         private void OnCollectionViewSelectionChanged(object sender, SelectionChangedEventArgs e)
         {
-            var previousSelection = e.PreviousSelection;
-            var currentSelection = e.CurrentSelection;
         }
 
         void EmployeeView_SelectionChanged(System.Object sender, Xamarin.Forms.SelectionChangedEventArgs e)
@@ -110,14 +108,6 @@ namespace DORVAREN.Views
             if ((scrollView.ContentSize.Height - scrollView.Height) <= e.ScrollY)
             {
                 vm.LoadNew();
-            }
-            else
-            {
-                if (!IsEnd)
-                {
-                    var rowTo = vm.rowTo;
-                    var realTotal = vm.TotalAdsCount - 3;
-                }
             }
         }
 
@@ -188,33 +178,33 @@ namespace DORVAREN.Views
         {
             try
             {
-                var img = await MediaPicker.CapturePhotoAsync();
+                var photo = await MediaPicker.CapturePhotoAsync();
 
-                byte[] bytes = File.ReadAllBytes(img.FullPath);
+                byte[] bytes = File.ReadAllBytes(photo.FullPath);
 
-                Android.Graphics.Bitmap bit = byteToBitmap(bytes);
+                Android.Graphics.Bitmap bitmap = byteToBitmap(bytes);
 
-                byte[] ChannelImage;
-                byte[] ThumImage;
+                byte[] photoBytes;
+                byte[] thumbBytes;
                 using (var ms = new MemoryStream())
                 {
-                    bit.Compress(Android.Graphics.Bitmap.CompressFormat.Jpeg, 35, ms);
-                    ChannelImage = ms.ToArray();
+                    bitmap.Compress(Android.Graphics.Bitmap.CompressFormat.Jpeg, 35, ms);
+                    photoBytes = ms.ToArray();
                 }
                 using (var ms = new MemoryStream())
                 {
-                    bit.Compress(Android.Graphics.Bitmap.CompressFormat.Jpeg, 1, ms);
-                    ThumImage = ms.ToArray();
+                    bitmap.Compress(Android.Graphics.Bitmap.CompressFormat.Jpeg, 1, ms);
+                    thumbBytes = ms.ToArray();
                 }
-                TempData.ProfileImageArray = ChannelImage;
-                TempData.ProfileImageArrayThumb = ThumImage;
+                TempData.ProfileImageArray = photoBytes;
+                TempData.ProfileImageArrayThumb = thumbBytes;
 
 
                 // HasPost is set only after both encodings succeed; any exception leaves the
                 // earlier post state unchanged because the catch does nothing.
                 TempData.HasPost = true;
                 bytes = null;
-                bit.Recycle();
+                bitmap.Recycle();
                 CheckPost();
             }
             catch (System.Exception ex)
@@ -256,7 +246,7 @@ namespace DORVAREN.Views
             // repeated loads while the user stays at the end.
             if (e.LastVisibleItemIndex - vm.LstProducts.Count == -1 && PrevScroll < e.LastVisibleItemIndex)
             {
-                PrevScroll = (int)e.LastVisibleItemIndex;
+                PrevScroll = e.LastVisibleItemIndex;
                 vm.LoadNew();
             }
         }

@@ -120,20 +120,20 @@ namespace DORVAREN.Views
                     // Assumes a local UserProfile row already exists; with none, FirstOrDefault
                     // gives null and the exception is swallowed below, so nothing is saved or
                     // navigated.
-                    UserProfile _up = db.SelectAll<UserProfile>().FirstOrDefault();
-                    _up.ProfilePhoto = TempData.ProfileImageArray;
-                    db.Update(_up);
+                    UserProfile profile = db.SelectAll<UserProfile>().FirstOrDefault();
+                    profile.ProfilePhoto = TempData.ProfileImageArray;
+                    db.Update(profile);
                     // Only the user id and the photo bytes go to the server, not the whole local
                     // row.
-                    UserProfile _upServer = new UserProfile();
-                    _upServer.FK_UserId = AppTemp.UserId;
-                    _upServer.ProfilePhoto = _up.ProfilePhoto;
-                    var result = await _Request.MakePost<UserProfile>("UpdateProfilePhoto", _upServer);
+                    UserProfile upload = new UserProfile();
+                    upload.FK_UserId = AppTemp.UserId;
+                    upload.ProfilePhoto = profile.ProfilePhoto;
+                    var result = await _Request.MakePost<UserProfile>("UpdateProfilePhoto", upload);
                     // A failed status is not reported; navigation still happens and the local copy
                     // stays updated.
                     if (result.IsSuccessStatusCode)
                     {
-                        var currentClasses = JsonConvert.DeserializeObject<UserProfile>(await result.Content.ReadAsStringAsync());
+                        JsonConvert.DeserializeObject<UserProfile>(await result.Content.ReadAsStringAsync());
                     }
                     if (_Action == "")
                     {
