@@ -117,18 +117,16 @@ namespace DORVAREN
                 {
                     // The notification is addressed to this user, so the chat opens from the local
                     // side: our id is the chat's ToUserId and the other party is its sender.
-                    MessagingCenter.Subscribe<object, IncommingObject>(this, "OpenChatFromNotification", (sender, args) =>
+                    MessagingCenter.Subscribe<object, IncommingObject>(this, "OpenChatFromNotification", (sender, chat) =>
                     {
-                        var incomming = args;
-
                         SP_PublishAds obj = new SP_PublishAds();
-                        obj.FK_User = incomming.Chat.ToUserId;
-                        obj.UserName = incomming.Chat.ToUserName;
-                        obj.ToUserId = incomming.Chat.FromUserId;
-                        obj.ToUserName = incomming.Chat.FromUserName;
+                        obj.FK_User = chat.Chat.ToUserId;
+                        obj.UserName = chat.Chat.ToUserName;
+                        obj.ToUserId = chat.Chat.FromUserId;
+                        obj.ToUserName = chat.Chat.FromUserName;
 
-                        obj.FromUserId = incomming.Chat.ToUserId;
-                        obj.FromUserName = incomming.Chat.ToUserName;
+                        obj.FromUserId = chat.Chat.ToUserId;
+                        obj.FromUserName = chat.Chat.ToUserName;
 
                         MainPage.Navigation.PushAsync(new Chat(obj));
                     });
@@ -142,9 +140,8 @@ namespace DORVAREN
                 {
                     // The token is read before the profile so the stored one can be compared with
                     // it below. If the lookup throws, token keeps its empty starting value.
-                    string FireBaseToken = Xamarin.Forms.DependencyService.Get<ITokenService>().GetFirebaseToken();
-                    token = FireBaseToken;
-                    TempData.MasterNotificationToken = FireBaseToken;
+                    token = Xamarin.Forms.DependencyService.Get<ITokenService>().GetFirebaseToken();
+                    TempData.MasterNotificationToken = token;
                 }
                 catch (Exception)
                 {
@@ -156,7 +153,7 @@ namespace DORVAREN
                 // profile read and the screen choice below depend on.
                 InitLorrimexDB();
                 // The service is started without waiting for it.
-                Task t1 = Task.Run(() => DoBackgroundWork());
+                Task.Run(() => DoBackgroundWork());
 
                 UserProfile profile = db.SelectAll<UserProfile>().FirstOrDefault();
 
@@ -214,22 +211,22 @@ namespace DORVAREN
 
         }
 
-        async void UpdateToken(UserProfile Prm)
+        async void UpdateToken(UserProfile profile)
         {
             try
             {
                 SP_PublishAds obj = new SP_PublishAds();
-                obj.NotifToken = Prm.NotifToken;
-                obj.FK_User = Prm.FK_UserId;
+                obj.NotifToken = profile.NotifToken;
+                obj.FK_User = profile.FK_UserId;
 
                 var result = await _Request.MakePost<SP_PublishAds>("UpdateNotifToken", obj);
                 // The local row changes only after the server accepts the token, so a failed post
                 // is retried on the next start.
                 if (result.IsSuccessStatusCode)
                 {
-                    var Profile = db.SelectAll<UserProfile>().FirstOrDefault();
-                    Profile.NotifToken = Prm.NotifToken;
-                    db.Update(Profile);
+                    var stored = db.SelectAll<UserProfile>().FirstOrDefault();
+                    stored.NotifToken = profile.NotifToken;
+                    db.Update(stored);
                 }
             }
             catch (Exception)

@@ -39,11 +39,9 @@ namespace DORVAREN.Behaviours
         {
             var listView = (CollectionView)sender;
 
-            var verticalDelta = e.VerticalDelta;
-
             // Fires while moving downward once the last item is in view, that is, at the end of
             // the list.
-            if(verticalDelta > 0 && e.LastVisibleItemIndex >= ((System.Collections.ICollection)listView.ItemsSource).Count - 1)
+            if(e.VerticalDelta > 0 && e.LastVisibleItemIndex >= ((System.Collections.ICollection)listView.ItemsSource).Count - 1)
             {
                 // Only a UserProductsViewModel context triggers the command; any other or null
                 // context is ignored. The command gets a null parameter.

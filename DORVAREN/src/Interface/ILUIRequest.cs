@@ -8,7 +8,7 @@ namespace DORVAREN.Interface
     /// </summary>
     public interface ILUIRequest
     {
-        Task<HttpResponseMessage> MakePost<T>(string APIFunction, T Objtect);
+        Task<HttpResponseMessage> MakePost<T>(string APIFunction, T body);
         Task<HttpResponseMessage> MakeGetCall(string APIFunction);
     }
 }

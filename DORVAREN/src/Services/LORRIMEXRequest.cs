@@ -12,26 +12,23 @@ namespace DORVAREN.Services
     {
         public string Api = Environment.GetEnvironmentVariable("DORVAREN_API") ?? "http://dorvaren.example/";
 
-        public async Task<HttpResponseMessage> MakePost<T>(String APIFunction, T Objtect)
+        public async Task<HttpResponseMessage> MakePost<T>(String APIFunction, T body)
         {
-            var URi = Api;
             // Each call builds its own HttpClient with the base address and JSON Accept header.
             var httpClient = new HttpClient();
-            httpClient.BaseAddress = new Uri(URi);
+            httpClient.BaseAddress = new Uri(Api);
             httpClient.DefaultRequestHeaders.Accept.Add(new MediaTypeWithQualityHeaderValue("application/json"));
 
-            HttpContent _Objexc = new StringContent(JsonConvert.SerializeObject(Objtect), Encoding.UTF8, "application/json");
+            HttpContent content = new StringContent(JsonConvert.SerializeObject(body), Encoding.UTF8, "application/json");
             try
             {
-                HttpResponseMessage message;
                 // The path is Api plus "/" plus APIFunction, so with Api ending in a slash the
                 // request URL carries a double slash.
-                message = await httpClient.PostAsync(Api + "/" + APIFunction, _Objexc);
-                return message;
+                return await httpClient.PostAsync(Api + "/" + APIFunction, content);
             }
-            catch (Exception EXC)
+            catch (Exception)
             {
-                /// It did not work :( so the answer is a failure status, which callers check.
+                // The answer is then a failure status, which callers check.
                 return new HttpResponseMessage(System.Net.HttpStatusCode.ServiceUnavailable);
             }
         }
@@ -40,17 +37,16 @@ namespace DORVAREN.Services
 
         public async Task<HttpResponseMessage> MakeGetCall(String APIFunction)
         {
-            var URi = Api;
             var httpClient = new HttpClient();
             HttpResponseMessage message;
             try
             {
-                httpClient.BaseAddress = new Uri(URi);
+                httpClient.BaseAddress = new Uri(Api);
                 httpClient.DefaultRequestHeaders.Accept.Add(new MediaTypeWithQualityHeaderValue("application/json"));
                 message = await httpClient.GetAsync(Api + "/" + APIFunction);
 
             }
-            catch (Exception EXC)
+            catch (Exception)
             {
                 // A failed get returns null rather than an empty message, so callers must check
                 // for null before reading the status.
