@@ -15,7 +15,6 @@ namespace DORVAREN.Views
     [XamlCompilation(XamlCompilationOptions.Compile)]
     public partial class Products : ContentPage
     {
-        bool IsEnd = false;
         UserProductsViewModel vm;
 
         public Products()
